@@ -213,6 +213,7 @@ public class EditMapLis : MonoBehaviour {
         ResourceManager.CreateFile(MapConfig);
         ResourceManager.CreateFile(MapBrief);
         PlayerPrefs.SetString("Edit_MapConfigPath", arg0);
+        path = arg0;
         PlayerPrefs.Save();
         // Reloads snapshots from the new folder.
         OnEnable();

@@ -186,9 +186,7 @@ public class EditRubber : MonoBehaviour
         // The rotate handle is snapped back to the origin, so each event's angle is measured from
         // a fresh start.
         dragObj.anchoredPosition = Vector2.zero;
-        // The panel receives the angle added a second time on top of the value just written, so
-        // its field can run ahead of the line's real rotation.
-        sEditorLis.ChangeInput01(Rect_LineRenderer.localEulerAngles.z + angle);
+        sEditorLis.ChangeInput01(Rect_LineRenderer.localEulerAngles.z);
     }
     void UpdateLinePos(RectTransform p1, Vector2 p2)
     {

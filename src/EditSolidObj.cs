@@ -381,8 +381,8 @@ public class EditSolidObj : MonoBehaviour
         string[] pos = TryGetData(Json_LineData, "pos", string.Empty).Split('|');
         float rotate = float.Parse(TryGetData(Json_LineData, "rotate", "0"));
 
-        bool isOpenRigidbody = int.Parse(TryGetData(Json_LineData, "rigidbody", "0")) == 1;
-        bool islOOP = int.Parse(TryGetData(Json_LineData, "loop", "0")) == 1;
+        IsOpenRigidbody = int.Parse(TryGetData(Json_LineData, "rigidbody", "0")) == 1;
+        IsLoop = int.Parse(TryGetData(Json_LineData, "loop", "0")) == 1;
         eAttributeType = (AttributeType)int.Parse(TryGetData(Json_LineData, "functiontype", string.Empty));
         fRotate_Directio = int.Parse(TryGetData(Json_LineData, "rot_directio", "1"));
         fRotate_Time = float.Parse(TryGetData(Json_LineData, "rot_time", "1"));
@@ -416,8 +416,8 @@ public class EditSolidObj : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns the fields without their outer braces. rigidbody and loop are always written as 0
-    /// because nothing here sets them. vec is written empty unless the behaviour is Move.
+    /// Returns the fields without their outer braces. rigidbody and loop are written as LoadJson
+    /// read them. vec is written empty unless the behaviour is Move.
     /// </summary>
     public string ToJson()
     {

@@ -55,7 +55,7 @@ public class EditTipsArc : MonoBehaviour
 
         // The options panel is built here and its events are wired in the callback, so centre,
         // mirror and angle edits reach this arc.
-        sEditorLis = PanelManager.Create("UI/Prefab/Edit/EditorLis", this.gameObject, (panel) =>
+        sEditorLis = PanelManager.Create<EditorLis>("UI/Prefab/Edit/EditorLis", this.gameObject, (panel) =>
         {
             panel.EditorTypr = EditMapEditor.TagerType.TipsArc;
             panel.ED_Centered += OnClickCentered;

@@ -48,7 +48,7 @@ public class EditTipsPen : MonoBehaviour
 
     void Awake ()
     {
-        sEditorLis = PanelManager.Create("UI/Prefab/Edit/EditorLis", this.gameObject, (panel) =>
+        sEditorLis = PanelManager.Create<EditorLis>("UI/Prefab/Edit/EditorLis", this.gameObject, (panel) =>
         {
             panel.EditorTypr = EditMapEditor.TagerType.TipsPen;
         });

@@ -71,7 +71,7 @@ public class EditTipsText : MonoBehaviour
         mListView.ED_UpdateItem += this.UpdateItemInfo;
         mListView.ListViewTranCount(lis_EditStringTemplate.Count, InstantiateItem);
 
-        sEditorLis = PanelManager.Create("UI/Prefab/Edit/EditorLis", this.gameObject, (panel) =>
+        sEditorLis = PanelManager.Create<EditorLis>("UI/Prefab/Edit/EditorLis", this.gameObject, (panel) =>
         {
             panel.EditorTypr = EditMapEditor.TagerType.TipsText;
             panel.ED_Centered += OnClickCentered;
