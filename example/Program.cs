@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
@@ -9,11 +8,29 @@ using UnityEngine.EventSystems;
 /// The host: does Unity's part for the editor scene. It builds the scene root, then runs the commands read from
 /// standard input (click, type, drag, key, wait, show), stepping frames between them.
 /// </summary>
-static class Program
+public static class Host
 {
     static Transform sCanvas;
 
     static void Main()
+    {
+        BuildScene();
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            try
+            {
+                Execute(line);
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("error: " + (e.GetType() == typeof(Exception) ? e.Message : e.ToString()));
+            }
+        }
+    }
+
+    /// <summary>The scene root the game assumes: Canvas, BackGround, main camera, then EditScene.</summary>
+    public static void BuildScene()
     {
         GameObject canvas = new GameObject("Canvas");
         canvas.AddComponent<RectTransform>().sizeDelta = new Vector2(1920, 1080);
@@ -29,23 +46,16 @@ static class Program
         // Last: its Awake loads the level list under the Canvas.
         new GameObject("EditScene").AddComponent<EditScene>();
         Player.Step(1 / 60f);
+    }
 
-        string line;
-        while ((line = Console.ReadLine()) != null)
-        {
-            string[] a = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-            if (a.Length == 0 || a[0].StartsWith("#")) continue;
-            try
-            {
-                if (a[0] == "wait") Player.Step(F(a[1]));
-                else if (a[0] == "show") Show(a.Length > 1 ? Find(a[1]) : sCanvas, "");
-                else { Run(a, line); Player.Step(0.1f); }
-            }
-            catch (Exception e)
-            {
-                Console.WriteLine("error: " + (e.GetType() == typeof(Exception) ? e.Message : e.ToString()));
-            }
-        }
+    /// <summary>Runs one command line, then steps 0.1 s (wait steps its own time, show none).</summary>
+    public static void Execute(string line)
+    {
+        string[] a = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (a.Length == 0 || a[0].StartsWith("#")) return;
+        if (a[0] == "wait") Player.Step(F(a[1]));
+        else if (a[0] == "show") Show(a.Length > 1 ? Find(a[1]) : sCanvas, "");
+        else { Run(a, line); Player.Step(0.1f); }
     }
 
     static void Run(string[] a, string line)
@@ -96,7 +106,7 @@ static class Program
     static string N(float f) { return f.ToString("0.##", CultureInfo.InvariantCulture); }
 
     /// <summary>The first active object of that name under the Canvas (depth-first), or a path a/b/c below it.</summary>
-    static Transform Find(string name)
+    public static Transform Find(string name)
     {
         Transform t = name.Contains('/') ? sCanvas.Find(name) : Search(sCanvas, name);
         if (t == null) throw new Exception("no object " + name);
