@@ -81,6 +81,8 @@ public class DrawLineTool : EffectWidget, IBeginDragHandler, IDragHandler, IEndD
         IsDrawOver = true;
         // Colliders first, so the body's automatic mass weighs them.
         LineTool.TrajectoryCreateCollider(uLineRenderer, uLineRenderer.transform, uLineRenderer.widthMultiplier, 1, false);
+        // The line's own collider, so a trigger it enters (the destroy border) meets the Line message.
+        uLineRenderer.gameObject.AddComponent<EdgeCollider2D>().points = mLis_Position.ConvertAll((p) => (Vector2)p).ToArray();
         uLineRenderer.gameObject.AddComponent<ColliderMessage>().mColliderType = ColliderMessage.ColliderType.Line;
         uLineRenderer.gameObject.AddComponent<Rigidbody2D>().useAutoMass = true;
 

@@ -6,8 +6,6 @@ using UnityEngine;
 /// </summary>
 public class EffectWidget : MonoBehaviour
 {
-    internal ED_Void mCloseCallback;
-
     private void Awake()
     {
         SuperOnAwake();
@@ -23,15 +21,10 @@ public class EffectWidget : MonoBehaviour
     protected virtual void SuperOnStart() { }
 
     /// <summary>
-    /// Closes the panel at once, with no close effect: the close callback runs, then the panel's
-    /// object is destroyed.
+    /// Closes the panel at once, with no close effect.
     /// </summary>
     public void DirectDestroy()
     {
-        if (mCloseCallback != null)
-        {
-            mCloseCallback();
-        }
         Destroy(gameObject);
     }
 }

@@ -52,11 +52,11 @@ public static class LineTool
     }
 
     /// <summary>
-    /// Signed angle in degrees, -180 to 180, turning from (from - center) to (to - center);
-    /// counter-clockwise is positive.
+    /// Signed turn in degrees, -180 to 180, at center on the way from, center, to: from the
+    /// direction (center - from) to (to - center); counter-clockwise is positive.
     /// </summary>
     public static float GetAngle(Vector2 from, Vector2 center, Vector2 to)
     {
-        return Vector2.SignedAngle(from - center, to - center);
+        return Vector2.SignedAngle(center - from, to - center);
     }
 }
