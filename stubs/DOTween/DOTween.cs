@@ -15,7 +15,7 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Unset, Linear, InOutSine, OutQuad, OutQuart }
+    public enum Ease { InOutSine, OutQuad, OutQuart }
 
     public class Tween
     {
@@ -62,19 +62,17 @@ namespace DG.Tweening
         {
             switch (e)
             {
-                case Ease.Linear: return t;
                 case Ease.InOutSine: return -0.5f * ((float)Math.Cos(Math.PI * t) - 1);
                 case Ease.OutQuart: return 1 - (1 - t) * (1 - t) * (1 - t) * (1 - t);
                 default: return -t * (t - 2);
             }
         }
 
-        internal static int KillAll(bool complete)
+        internal static int KillAll()
         {
-            Tween[] all = sTweens.ToArray();
+            int n = sTweens.Count;
             sTweens.Clear();
-            if (complete) foreach (Tween t in all) t.Goto(t.duration);
-            return all.Length;
+            return n;
         }
     }
 
@@ -85,7 +83,7 @@ namespace DG.Tweening
             return new Tween(duration, () => { float a = getter(); return p => setter(a + (endValue - a) * p); });
         }
 
-        public static int KillAll(bool complete = false) { return Tween.KillAll(complete); }
+        public static int KillAll(bool complete = false) { return Tween.KillAll(); }
     }
 
     public static class TweenExtensions

@@ -1,4 +1,4 @@
-// Stand-in for the sound output: every effect plays for Length seconds of frame time, or until StopAll.
+// Stand-in for the sound output: every effect plays for 1 second of frame time, or until StopAll.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -6,7 +6,6 @@ namespace Platform
 {
     public static class SoundOutput
     {
-        public const float Length = 1f;
         public static readonly List<string> Playing = new List<string>();
         static readonly List<float> sLeft = new List<float>();
 
@@ -29,7 +28,7 @@ namespace Platform
         public static void Play(string name)
         {
             Playing.Add(name);
-            sLeft.Add(Length);
+            sLeft.Add(1f);
         }
 
         public static void StopAll()

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -10,24 +9,15 @@ namespace UnityEngine
     {
         public string functionName { get; set; }
         public float time { get; set; }
-        public float floatParameter { get; set; }
-        public int intParameter { get; set; }
         public string stringParameter { get; set; }
-        public Object objectReferenceParameter { get; set; }
     }
 
     public sealed class AnimationClip : Object
     {
         internal float mLength;
-        List<AnimationEvent> mEvents = new List<AnimationEvent>();
+        internal List<AnimationEvent> mEvents = new List<AnimationEvent>();
 
         public float length { get { return mLength; } }
-
-        public AnimationEvent[] events
-        {
-            get { return mEvents.ToArray(); }
-            set { mEvents = new List<AnimationEvent>(value); }
-        }
 
         public void AddEvent(AnimationEvent evt) { mEvents.Add(evt); }
     }
@@ -36,7 +26,7 @@ namespace UnityEngine
     {
         internal AnimationClip[] mClips = new AnimationClip[0];
 
-        public virtual AnimationClip[] animationClips { get { return mClips; } }
+        public AnimationClip[] animationClips { get { return mClips; } }
 
         // The layout form "name:length,...": one state a clip, named after it.
         internal static RuntimeAnimatorController Parse(string name, string clips)
@@ -51,28 +41,14 @@ namespace UnityEngine
         }
     }
 
+    // No clip is replaced here, so the controller's clips are the original ones.
     public class AnimatorOverrideController : RuntimeAnimatorController
     {
-        Dictionary<string, AnimationClip> mOverrides = new Dictionary<string, AnimationClip>();
-
-        public AnimatorOverrideController() { }
-        public AnimatorOverrideController(RuntimeAnimatorController controller) { runtimeAnimatorController = controller; }
-
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
         public AnimationClip this[string name]
         {
-            get
-            {
-                if (mOverrides.TryGetValue(name, out AnimationClip c)) return c;
-                return Array.Find(runtimeAnimatorController.animationClips, x => x.name == name);
-            }
-            set { mOverrides[name] = value; }
-        }
-
-        public override AnimationClip[] animationClips
-        {
-            get { return Array.ConvertAll(runtimeAnimatorController.animationClips, c => this[c.name]); }
+            get { return Array.Find(runtimeAnimatorController.animationClips, x => x.name == name); }
         }
     }
 
@@ -84,30 +60,24 @@ namespace UnityEngine
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
-        // A state is named after its clip; an override controller plays its replacement clip.
-        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
+        // A state is named after its clip; playing the state that plays already does not restart it.
+        public void Play(string stateName)
         {
             if (runtimeAnimatorController == null)
             {
                 Debug.LogWarning("Animator is not playing an AnimatorController");
                 return;
             }
-            int i = Array.FindIndex(Original(runtimeAnimatorController).animationClips, c => c.name == stateName);
-            if (i < 0)
+            AnimationClip clip = Array.Find(runtimeAnimatorController.animationClips, c => c.name == stateName);
+            if (clip == null)
             {
                 Debug.LogWarning("Animator.GotoState: State could not be found");
                 return;
             }
-            AnimationClip clip = runtimeAnimatorController.animationClips[i];
-            if (clip == mClip && float.IsNegativeInfinity(normalizedTime)) return;
+            if (clip == mClip) return;
             mClip = clip;
-            mTime = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime * clip.length;
+            mTime = 0f;
             mFresh = true;
-        }
-
-        static RuntimeAnimatorController Original(RuntimeAnimatorController c)
-        {
-            return c is AnimatorOverrideController o ? Original(o.runtimeAnimatorController) : c;
         }
 
         // Advances the clip; it stops at its end. Events between the last time and now go to this object.
@@ -118,25 +88,16 @@ namespace UnityEngine
             bool fresh = mFresh;
             mTime = now;
             mFresh = false;
-            foreach (AnimationEvent e in mClip.events)
+            foreach (AnimationEvent e in mClip.mEvents.ToArray())
                 if ((fresh ? e.time >= prev : e.time > prev) && e.time <= now) Fire(e);
         }
 
+        // The receivers here take the AnimationEvent itself or nothing.
         void Fire(AnimationEvent e)
         {
             bool received = false;
             foreach (Component c in gameObject.mComponents.ToArray())
-            {
-                if (!(c is MonoBehaviour mb)) continue;
-                MethodInfo m = Messages.Find(mb.GetType(), e.functionName);
-                if (m == null) continue;
-                received = true;
-                ParameterInfo[] ps = m.GetParameters();
-                Type t = ps.Length == 0 ? null : ps[0].ParameterType;
-                object arg = t == null ? null : t == typeof(float) ? e.floatParameter : t == typeof(int) ? e.intParameter
-                    : t == typeof(string) ? e.stringParameter : t == typeof(AnimationEvent) ? e : (object)e.objectReferenceParameter;
-                Messages.Send(mb, e.functionName, arg);
-            }
+                if (c is MonoBehaviour mb) received |= Messages.Send(mb, e.functionName, e);
             if (!received) Debug.LogError("AnimationEvent '" + e.functionName + "' on animation '" + mClip.name + "' has no receiver!");
         }
     }

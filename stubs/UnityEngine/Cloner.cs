@@ -13,14 +13,7 @@ namespace UnityEngine
 
         internal static Object Clone(Object original, Transform parent)
         {
-            GameObject src = original as GameObject ?? (original as Component)?.gameObject;
-            if (src == null)
-            {
-                Object copy = (Object)Activator.CreateInstance(original.GetType(), true);
-                Copy(original, copy, new Dictionary<object, object>(), original.GetType(), typeof(object));
-                copy.mName = original.mName + "(Clone)";
-                return copy;
-            }
+            GameObject src = original as GameObject ?? ((Component)original).gameObject;
             Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             GameObject root = Build(src, map);
             foreach (KeyValuePair<object, object> p in map)
@@ -63,7 +56,7 @@ namespace UnityEngine
             return go;
         }
 
-        // The stand-in's own types copy their whole state; the game's copy public and [SerializeField] fields.
+        // The stand-in's own types copy their whole state; the game's copy their public serializable fields.
         static void Copy(object src, object dst, Dictionary<object, object> map, Type type, Type stop)
         {
             for (Type t = type; t != stop && t != null; t = t.BaseType)
@@ -71,7 +64,7 @@ namespace UnityEngine
                 {
                     if (f.IsDefined(typeof(NonSerializedAttribute))) continue;
                     bool own = t.Assembly == typeof(Object).Assembly;
-                    if (!own && (f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField))) || !Serialized(f.FieldType))) continue;
+                    if (!own && (f.IsInitOnly || !f.IsPublic || !Serialized(f.FieldType))) continue;
                     f.SetValue(dst, Value(f.GetValue(src), map));
                 }
         }

@@ -11,20 +11,11 @@ namespace UnityEngine
 
         public GameObject gameObject { get { return mGameObject; } }
         public Transform transform { get { return mGameObject.mTransform; } }
-        public string tag { get { return mGameObject.tag; } set { mGameObject.tag = value; } }
 
         public bool CompareTag(string tag) { return mGameObject.CompareTag(tag); }
         public T GetComponent<T>() { return mGameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return mGameObject.GetComponent(type); }
-        public T[] GetComponents<T>() { return mGameObject.GetComponents<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return mGameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return mGameObject.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return mGameObject.GetComponentInParent<T>(); }
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            mGameObject.SendMessage(methodName, value, options);
-        }
     }
 
     public class Behaviour : Component
@@ -77,9 +68,6 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time) { Player.sInvokes.Add(new Player.Invocation(this, methodName, Time.time + time)); }
         public bool IsInvoking(string methodName) { return Player.sInvokes.Exists(i => i.target == this && i.name == methodName); }
-        public bool IsInvoking() { return Player.sInvokes.Exists(i => i.target == this); }
-        public void CancelInvoke() { Player.sInvokes.RemoveAll(i => i.target == this); }
-        public void CancelInvoke(string methodName) { Player.sInvokes.RemoveAll(i => i.target == this && i.name == methodName); }
     }
 
     // Unity finds message methods by name at any access level; the most-derived declaration wins, no chaining.

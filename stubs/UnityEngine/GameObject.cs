@@ -15,8 +15,6 @@ namespace UnityEngine
 
         public string tag { get; set; } = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name, params Type[] components)
         {
             mName = name;
@@ -72,8 +70,7 @@ namespace UnityEngine
                     return null;
                 }
             foreach (RequireComponent r in componentType.GetCustomAttributes<RequireComponent>(true))
-                foreach (Type t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-                    if (t != null && GetComponent(t) == null) AddComponent(t);
+                if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
             Component c = (Component)Activator.CreateInstance(componentType, true);
             Attach(c);
             if (c is MonoBehaviour mb && activeInHierarchy) mb.Wake();
@@ -90,11 +87,6 @@ namespace UnityEngine
         }
 
         public T[] GetComponents<T>() { return Collect<T>(false, true).ToArray(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            List<T> l = Collect<T>(true, includeInactive);
-            return l.Count > 0 ? l[0] : default(T);
-        }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return Collect<T>(true, includeInactive).ToArray(); }
 
         public T GetComponentInParent<T>()
@@ -150,13 +142,6 @@ namespace UnityEngine
         {
             foreach (GameObject go in Player.ActiveObjects())
                 if (go.mName == name) return go;
-            return null;
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            foreach (GameObject go in Player.ActiveObjects())
-                if (go.tag == tag) return go;
             return null;
         }
     }

@@ -29,28 +29,10 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent); }
-        public static Object Instantiate(Object original) { return Cloner.Clone(original, null); }
-        public static Object Instantiate(Object original, Transform parent) { return Cloner.Clone(original, parent); }
 
-        public static void Destroy(Object obj, float t = 0f)
+        public static void Destroy(Object obj)
         {
-            if (obj == null) return;
-            if (t > 0f) Player.sTimedDestroys.Add((obj, Time.time + t));
-            else Player.sDestroys.Add(obj);
-        }
-
-        public static void DestroyImmediate(Object obj)
-        {
-            if (obj != null) Player.DestroyNow(obj);
-        }
-
-        // One scene only: nothing is unloaded, so there is nothing to keep.
-        public static void DontDestroyOnLoad(Object target) { }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            T[] all = FindObjectsOfType<T>();
-            return all.Length > 0 ? all[0] : null;
+            if (obj != null) Player.sDestroys.Add(obj);
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object

@@ -17,7 +17,6 @@ namespace UnityEngine
         internal static List<Transform> sRoots = new List<Transform>();
         internal static List<Invocation> sInvokes = new List<Invocation>();
         internal static List<Object> sDestroys = new List<Object>();
-        internal static List<(Object, float)> sTimedDestroys = new List<(Object, float)>();
         internal static List<UI.Graphic> sDirty = new List<UI.Graphic>();
         internal static int sFrame;
 
@@ -42,7 +41,6 @@ namespace UnityEngine
             sRoots.Clear();
             sInvokes.Clear();
             sDestroys.Clear();
-            sTimedDestroys.Clear();
             sDirty.Clear();
             sFrame = 0;
             Input.Clear();
@@ -80,11 +78,6 @@ namespace UnityEngine
             sDirty.Clear();
             foreach (UI.Graphic g in dirty)
                 if (!g.mDestroyed && g.isActiveAndEnabled) g.Rebuild();
-            foreach ((Object, float) d in sTimedDestroys.FindAll(d => d.Item2 <= Time.time + 1E-04f))
-            {
-                sTimedDestroys.Remove(d);
-                sDestroys.Add(d.Item1);
-            }
             while (sDestroys.Count > 0)
             {
                 Object o = sDestroys[0];
@@ -169,6 +162,5 @@ namespace UnityEngine
         public static float deltaTime { get { return 1f / 60f; } }
         public static float fixedDeltaTime { get { return 1f / 60f; } }
         public static float time { get { return Player.sFrame / 60f; } }
-        public static int frameCount { get { return Player.sFrame; } }
     }
 }

@@ -36,13 +36,10 @@ namespace UnityEngine
         static JsonData Get(string key) { return HasKey(key) ? Data[key] : null; }
 
         public static bool HasKey(string key) { return ((IDictionary)Data).Contains(key); }
-        public static void DeleteKey(string key) { ((IDictionary)Data).Remove(key); }
-        public static void DeleteAll() { sData = new JsonData(); sData.SetJsonType(JsonType.Object); }
         public static void Save() { Directory.CreateDirectory(sFolder); File.WriteAllText(FilePath, Data.ToJson()); }
 
         public static void SetString(string key, string value) { Data[key] = value; }
         public static void SetInt(string key, int value) { Data[key] = value; }
-        public static void SetFloat(string key, float value) { Data[key] = (double)value; }
 
         public static string GetString(string key, string defaultValue = "")
         {
@@ -54,12 +51,6 @@ namespace UnityEngine
         {
             JsonData v = Get(key);
             return v != null && v.IsInt ? (int)v : defaultValue;
-        }
-
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            JsonData v = Get(key);
-            return v != null && v.IsDouble ? (float)(double)v : defaultValue;
         }
     }
 }

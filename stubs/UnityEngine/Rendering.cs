@@ -6,43 +6,25 @@ using System.IO.Compression;
 
 namespace UnityEngine
 {
-    public enum LineAlignment { View, TransformZ }
-    public enum TextureFormat { RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum LineAlignment { TransformZ }
 
     public class Renderer : Component
     {
-        Material mMaterial;
-        bool mOwnMaterial;
-
         public bool enabled { get; set; } = true;
         public string sortingLayerName { get; set; } = "Default";
-        public int sortingOrder { get; set; }
-        public Material sharedMaterial { get { return mMaterial; } set { mMaterial = value; mOwnMaterial = false; } }
-
-        // Unity gives the renderer its own copy of a shared material on first use.
-        public Material material
-        {
-            get
-            {
-                if (!mOwnMaterial && mMaterial != null) mMaterial = new Material(mMaterial);
-                mOwnMaterial = true;
-                return mMaterial;
-            }
-            set { mMaterial = value; mOwnMaterial = true; }
-        }
+        public Material material { get; set; }
     }
 
     public class LineRenderer : Renderer
     {
         List<Vector3> mPositions = new List<Vector3>();
-        float mStart = 1f, mEnd = 1f;
+        float mStart = 1f;
 
         public bool loop { get; set; }
         public bool useWorldSpace { get; set; } = true;
         public LineAlignment alignment { get; set; }
         public float widthMultiplier { get; set; } = 1f;
         public float startWidth { get { return mStart * widthMultiplier; } set { mStart = value / widthMultiplier; } }
-        public float endWidth { get { return mEnd * widthMultiplier; } set { mEnd = value / widthMultiplier; } }
 
         public int positionCount
         {
@@ -70,29 +52,18 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Material(Shader shader) { this.shader = shader; mName = ""; }
-        public Material(Material source)
-        {
-            shader = source.shader;
-            mainTexture = source.mainTexture;
-            mainTextureScale = source.mainTextureScale;
-            mainTextureOffset = source.mainTextureOffset;
-            color = source.color;
-            mName = source.mName;
-        }
+        public Material(Shader shader) { mName = ""; }
 
-        public Shader shader { get; set; }
         public Texture mainTexture { get; set; }
         public Vector2 mainTextureScale { get; set; } = Vector2.one;
         public Vector2 mainTextureOffset { get; set; }
-        public Color color { get; set; } = Color.white;
     }
 
     public class Texture : Object
     {
         internal int mWidth, mHeight;
-        public virtual int width { get { return mWidth; } }
-        public virtual int height { get { return mHeight; } }
+        public int width { get { return mWidth; } }
+        public int height { get { return mHeight; } }
     }
 
     // Pixels are not kept: a texture is its size.
@@ -101,7 +72,6 @@ namespace UnityEngine
         static Texture2D sWhite;
 
         public Texture2D(int width, int height) { mWidth = width; mHeight = height; mName = ""; }
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height) { }
 
         public static Texture2D whiteTexture { get { return sWhite ?? (sWhite = new Texture2D(4, 4)); } }
     }
@@ -167,15 +137,8 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        Texture2D mTexture;
-        Rect mRect;
+        internal Rect mRect;
 
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-        {
-            return new Sprite { mTexture = texture, mRect = rect, mName = "" };
-        }
-
-        public Texture2D texture { get { return mTexture; } }
         public Rect rect { get { return mRect; } }
         public Rect textureRect { get { return mRect; } }
     }

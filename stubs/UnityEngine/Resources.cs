@@ -13,7 +13,6 @@ namespace UnityEngine
         string mText;
         public TextAsset(string text) { mText = text; }
         public string text { get { return mText; } }
-        public override string ToString() { return mText; }
     }
 
     public static class Resources
@@ -25,7 +24,6 @@ namespace UnityEngine
         public static string Root = Path.Combine(AppContext.BaseDirectory, "Resources");
 
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
 
         // Unity returns the same asset for the same path.
         public static Object Load(string path, Type systemTypeInstance)
@@ -39,7 +37,7 @@ namespace UnityEngine
                 string name = Path.GetFileName(path);
                 if (t == typeof(GameObject)) o = Build(JsonMapper.ToObject(File.ReadAllText(file)), null);
                 else if (t == typeof(Texture2D)) { Texture2D tex = new Texture2D(1, 1); tex.LoadImage(File.ReadAllBytes(file)); o = tex; }
-                else if (t == typeof(Sprite)) { Texture2D tex = Load<Texture2D>(path); o = Sprite.Create(tex, new Rect(0f, 0f, tex.width, tex.height), new Vector2(0.5f, 0.5f)); }
+                else if (t == typeof(Sprite)) { Texture2D tex = Load<Texture2D>(path); o = new Sprite { mRect = new Rect(0f, 0f, tex.width, tex.height) }; }
                 else if (t == typeof(TextAsset)) o = new TextAsset(File.ReadAllText(file));
                 else
                 {
@@ -103,40 +101,21 @@ namespace UnityEngine
 
         static void Set(object comp, string key, JsonData value)
         {
-            const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
             PropertyInfo p = comp.GetType().GetProperty(key, BindingFlags.Instance | BindingFlags.Public);
-            if (p != null && p.CanWrite)
-            {
-                p.SetValue(comp, Value(value, p.PropertyType));
-                return;
-            }
-            for (Type t = comp.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(key, all | BindingFlags.DeclaredOnly);
-                if (f != null && (f.IsPublic || f.IsDefined(typeof(SerializeField))))
-                {
-                    f.SetValue(comp, Value(value, f.FieldType));
-                    return;
-                }
-            }
-            throw new ArgumentException("No member " + key + " on " + comp.GetType().Name + " in prefab layout");
+            FieldInfo f = comp.GetType().GetField(key, BindingFlags.Instance | BindingFlags.Public);
+            if (p != null && p.CanWrite) p.SetValue(comp, Value(value, p.PropertyType));
+            else if (f != null) f.SetValue(comp, Value(value, f.FieldType));
+            else throw new ArgumentException("No member " + key + " on " + comp.GetType().Name + " in prefab layout");
         }
 
         static object Value(JsonData v, Type t)
         {
-            if (v.IsArray && t.IsArray)
-            {
-                Array a = Array.CreateInstance(t.GetElementType(), v.Count);
-                for (int i = 0; i < v.Count; i++) a.SetValue(Value(v[i], t.GetElementType()), i);
-                return a;
-            }
             object raw = v.IsBoolean ? (bool)v : v.IsString ? (string)v : v.IsDouble ? (double)v : v.IsLong ? (long)v : (object)(int)v;
             if (t.IsEnum) return Enum.Parse(t, (string)raw);
             if (typeof(Object).IsAssignableFrom(t)) return Load((string)raw, t);
-            if (t == typeof(Vector2) || t == typeof(Vector3) || t == typeof(Color))
+            if (t == typeof(Vector2) || t == typeof(Vector3))
             {
                 float[] f = Array.ConvertAll(((string)raw).Split('|'), s => float.Parse(s, CultureInfo.InvariantCulture));
-                if (t == typeof(Color)) return new Color(f[0], f[1], f[2], f.Length > 3 ? f[3] : 1f);
                 if (t == typeof(Vector2)) return new Vector2(f[0], f[1]);
                 return new Vector3(f[0], f[1], f.Length > 2 ? f[2] : 0f);
             }

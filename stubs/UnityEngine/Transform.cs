@@ -16,7 +16,7 @@ namespace UnityEngine
         Vector3? mEuler; // the euler angles last written, as Unity keeps them for localEulerAngles
 
         #region hierarchy
-        public Transform parent { get { return mParent; } set { SetParent(value); } }
+        public Transform parent { get { return mParent; } }
         public int childCount { get { return mChildren.Count; } }
         public Transform GetChild(int index) { return mChildren[index]; }
         public IEnumerator GetEnumerator() { return mChildren.ToArray().GetEnumerator(); }
@@ -38,15 +38,12 @@ namespace UnityEngine
         }
 
         List<Transform> Siblings { get { return mParent != null ? mParent.mChildren : mGameObject.mScene ? Player.sRoots : new List<Transform> { this }; } }
-        public int GetSiblingIndex() { return Siblings.IndexOf(this); }
-        public void SetSiblingIndex(int index)
+        public void SetAsFirstSibling()
         {
             List<Transform> l = Siblings;
             l.Remove(this);
-            l.Insert(Math.Clamp(index, 0, l.Count), this);
+            l.Insert(0, this);
         }
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
-        public void SetAsLastSibling() { SetSiblingIndex(Siblings.Count); }
 
         public void SetParent(Transform parent) { SetParent(parent, true); }
 
@@ -123,7 +120,6 @@ namespace UnityEngine
         }
 
         public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
 
         public Vector3 TransformPoint(Vector3 position)
         {
@@ -136,8 +132,6 @@ namespace UnityEngine
             Vector3 v = Quaternion.Inverse(mLocalRotation) * ((mParent != null ? mParent.InverseTransformPoint(position) : position) - mLocalPosition);
             return new Vector3(v.x / mLocalScale.x, v.y / mLocalScale.y, v.z / mLocalScale.z);
         }
-
-        public void Rotate(Vector3 eulers) { Rotate(eulers.x, eulers.y, eulers.z); }
 
         public void Rotate(float xAngle, float yAngle, float zAngle)
         {
