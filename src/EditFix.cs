@@ -4,16 +4,18 @@ using LitJson;
 
 /// <summary>
 /// Level-editor item for a fixed block. EditMapEditor adds it to an "Edit_FixNN" prefab and sets
-/// Sname after Awake; Sname is the prefab name, written back as "name".
+/// Sname after Awake; Sname is the prefab name, written back as "name". The pig and the coin pile
+/// are the same item under their own names.
 /// </summary>
 public class EditFix : MonoBehaviour
 {
     public ED_Void EveneBtnSelect;
     public string Sname;
 
+    protected EditMapEditor.TagerType mTagerType = EditMapEditor.TagerType.Fix;
     private RectTransform ObjIcon;
     private EditFixation Editor_Fixation;
-    private EditorLis sEditorLis;
+    protected EditorLis sEditorLis;
 
     public bool IsSelect
     {
@@ -24,7 +26,7 @@ public class EditFix : MonoBehaviour
         }
     }
 
-    private void Awake()
+    protected virtual void Awake()
     {
         InitUI();
     }
@@ -40,7 +42,7 @@ public class EditFix : MonoBehaviour
 
         sEditorLis = PanelManager.Create<EditorLis>("UI/Prefab/Edit/EditorLis", gameObject, (EditorLis panel) =>
         {
-            panel.EditorTypr = EditMapEditor.TagerType.Fix;
+            panel.EditorTypr = mTagerType;
             panel.ED_Centered += OnClickCentered;
             panel.ED_Mirroring += OnClickMirroring;
             panel.ED_ChangeRectObj_01 += OnChangeAngles01;
@@ -84,7 +86,7 @@ public class EditFix : MonoBehaviour
     #endregion
 
     #region 数据部分
-    public void LoadJson(JsonData Json_LineData)
+    public virtual void LoadJson(JsonData Json_LineData)
     {
         string[] pos = Json_LineData["pos"].ToString().Split('|');
         float rotate = float.Parse(Json_LineData["rotate"].ToString());
@@ -95,7 +97,7 @@ public class EditFix : MonoBehaviour
         sEditorLis.ChangeInput01(ObjIcon.localEulerAngles.z);
     }
 
-    public string ToJson()
+    public virtual string ToJson()
     {
         string json = "\"name\":\"" + Sname + "\",";
         json += "\"pos\":\"" + ObjIcon.anchoredPosition.x + "|" + ObjIcon.anchoredPosition.y + "\",";

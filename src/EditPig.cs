@@ -1,105 +1,13 @@
-using UnityEngine;
-using UnityEngine.UI;
-using LitJson;
-
 /// <summary>
 /// Level-editor item for the piggy bank. EditMapEditor adds it to the Edit_Pig prefab; a new level
 /// saves it at once, so the prefab's layout gives its defaults.
 /// </summary>
-public class EditPig : MonoBehaviour
+public class EditPig : EditFix
 {
-    public ED_Void EveneBtnSelect;
-
-    private RectTransform ObjIcon;
-    private EditFixation Editor_Fixation;
-    private EditorLis sEditorLis;
-
-    public bool IsSelect
+    protected override void Awake()
     {
-        set
-        {
-            sEditorLis.gameObject.SetActive(value);
-            Editor_Fixation.gameObject.SetActive(value);
-        }
+        Sname = "Edit_Pig";
+        mTagerType = EditMapEditor.TagerType.Pig;
+        base.Awake();
     }
-
-    private void Awake()
-    {
-        InitUI();
-    }
-
-    #region 初始化UI,点击选中
-    private void InitUI()
-    {
-        ObjIcon = WJUtils.FindComponent<RectTransform>(gameObject, "ObjIcon");
-        WJUtils.FindComponent<RectTransform>(gameObject, "btn_select").gameObject.AddComponent<Button>().onClick.AddListener(OnClickSelect);
-
-        Editor_Fixation = WJUtils.FindComponent<EditFixation>(gameObject, "Editor_Fixation");
-        Editor_Fixation.Event_DragSize += OnChangeSize;
-
-        sEditorLis = PanelManager.Create<EditorLis>("UI/Prefab/Edit/EditorLis", gameObject, (EditorLis panel) =>
-        {
-            panel.EditorTypr = EditMapEditor.TagerType.Pig;
-            panel.ED_Centered += OnClickCentered;
-            panel.ED_Mirroring += OnClickMirroring;
-            panel.ED_ChangeRectObj_01 += OnChangeAngles01;
-        });
-    }
-
-    private void OnClickSelect()
-    {
-        EveneBtnSelect?.Invoke();
-    }
-    #endregion
-
-    #region 控制
-    private void OnClickCentered()
-    {
-        ObjIcon.anchoredPosition = new Vector2(0, ObjIcon.anchoredPosition.y);
-        Editor_Fixation.SetSizeStart(ObjIcon.anchoredPosition, ObjIcon.sizeDelta, ObjIcon.localEulerAngles.z);
-    }
-
-    private void OnClickMirroring()
-    {
-        ObjIcon.anchoredPosition = new Vector2(ObjIcon.anchoredPosition.x * -1, ObjIcon.anchoredPosition.y);
-        Editor_Fixation.SetSizeStart(ObjIcon.anchoredPosition, ObjIcon.sizeDelta, ObjIcon.localEulerAngles.z);
-    }
-
-    private void OnChangeAngles01(float angles)
-    {
-        ObjIcon.localEulerAngles = new Vector3(0, 0, angles);
-        Editor_Fixation.SetSizeStart(ObjIcon.anchoredPosition, ObjIcon.sizeDelta, angles);
-    }
-
-    /// <summary>
-    /// The pig keeps its size: only the position and angle of a drag are taken.
-    /// </summary>
-    private void OnChangeSize(Vector2 p1, Vector2 p2, float p3)
-    {
-        ObjIcon.anchoredPosition = p1;
-        ObjIcon.localEulerAngles = new Vector3(0, 0, p3);
-        sEditorLis.ChangeInput01(p3);
-    }
-    #endregion
-
-    #region 数据部分
-    public void LoadJson(JsonData Json_LineData)
-    {
-        string[] pos = Json_LineData["pos"].ToString().Split('|');
-        float rotate = float.Parse(Json_LineData["rotate"].ToString());
-
-        ObjIcon.anchoredPosition = new Vector2(float.Parse(pos[0]), float.Parse(pos[1]));
-        ObjIcon.localEulerAngles = new Vector3(0, 0, rotate);
-        Editor_Fixation.SetSizeStart(ObjIcon.anchoredPosition, ObjIcon.sizeDelta, ObjIcon.localEulerAngles.z);
-        sEditorLis.ChangeInput01(ObjIcon.localEulerAngles.z);
-    }
-
-    public string ToJson()
-    {
-        string json = "\"name\":\"Edit_Pig\",";
-        json += "\"pos\":\"" + ObjIcon.anchoredPosition.x + "|" + ObjIcon.anchoredPosition.y + "\",";
-        json += "\"rotate\":\"" + ObjIcon.localEulerAngles.z + "\"";
-        return json;
-    }
-    #endregion
 }
