@@ -75,7 +75,11 @@ public static class Host
                 field.onEndEdit.Invoke(text);
                 break;
             case "drag":
-                GameObject go = Find(a[1]).gameObject;
+                // As Unity's event system: the nearest object up the parents that handles the drag takes it.
+                Transform target = Find(a[1]);
+                while (target != null && target.GetComponent<IDragHandler>() == null) target = target.parent;
+                if (target == null) throw new Exception(a[1] + " handles no drag");
+                GameObject go = target.gameObject;
                 PointerEventData e = new PointerEventData(null);
                 for (int i = 2; i + 1 < a.Length; i += 2)
                 {

@@ -62,6 +62,9 @@ namespace UnityEngine
                 parent.mChildren.Add(go.mTransform);
             }
             if (Has(d, "active")) go.mActive = (bool)d["active"];
+            // Children first, so that a component member can name an object below its own.
+            if (Has(d, "children"))
+                foreach (JsonData c in d["children"]) Build(c, go.mTransform);
             if (Has(d, "components"))
                 foreach (JsonData c in d["components"])
                 {
@@ -71,8 +74,6 @@ namespace UnityEngine
                             if (key == "clips" && comp is Animator a) a.runtimeAnimatorController = RuntimeAnimatorController.Parse(go.mName, (string)c[key]);
                             else if (key != "type") Set(comp, key, c[key]);
                 }
-            if (Has(d, "children"))
-                foreach (JsonData c in d["children"]) Build(c, go.mTransform);
             return go;
         }
 
@@ -103,9 +104,11 @@ namespace UnityEngine
         {
             PropertyInfo p = comp.GetType().GetProperty(key, BindingFlags.Instance | BindingFlags.Public);
             FieldInfo f = comp.GetType().GetField(key, BindingFlags.Instance | BindingFlags.Public);
-            if (p != null && p.CanWrite) p.SetValue(comp, Value(value, p.PropertyType));
-            else if (f != null) f.SetValue(comp, Value(value, f.FieldType));
-            else throw new ArgumentException("No member " + key + " on " + comp.GetType().Name + " in prefab layout");
+            Type t = p != null && p.CanWrite ? p.PropertyType : f != null ? f.FieldType : throw new ArgumentException("No member " + key + " on " + comp.GetType().Name + " in prefab layout");
+            // A component member holds the path of an object below the component's own: "Content".
+            object v = typeof(Component).IsAssignableFrom(t) ? ((Component)comp).transform.Find((string)value).gameObject.GetComponent(t) : Value(value, t);
+            if (p != null && p.CanWrite) p.SetValue(comp, v);
+            else f.SetValue(comp, v);
         }
 
         static object Value(JsonData v, Type t)

@@ -132,7 +132,28 @@ namespace UnityEngine.UI
         public string text { get { return mText; } set { mText = value ?? ""; } }
     }
 
-    public class ScrollRect : UIBehaviour { }
+    // Vertical and clamped: a drag moves the content's y with the pointer, within the viewport (the scroll rect itself).
+    public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
+    {
+        public RectTransform content;
+        Vector2 mPointerStart, mContentStart;
+
+        public void OnBeginDrag(PointerEventData eventData)
+        {
+            mPointerStart = eventData.position;
+            mContentStart = content.anchoredPosition;
+        }
+
+        public void OnDrag(PointerEventData eventData)
+        {
+            Rect view = ((RectTransform)transform).rect, r = content.rect;
+            float top = view.yMax - r.yMax;
+            float y = Mathf.Clamp(mContentStart.y + eventData.position.y - mPointerStart.y, top, Mathf.Max(top, view.yMin - r.yMin));
+            content.anchoredPosition = new Vector2(mContentStart.x, y);
+        }
+
+        public void OnEndDrag(PointerEventData eventData) { }
+    }
 
     [RequireComponent(typeof(Canvas))]
     public class GraphicRaycaster : UIBehaviour { }

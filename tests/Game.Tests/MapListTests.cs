@@ -90,6 +90,23 @@ public class MapListTests : Scene
     }
 
     [Fact]
+    public void ListOpensAtLevelOneAndDragScrollsItWithinItsEnds()
+    {
+        Run("type InputPath " + Maps);
+        Assert.Equal(400 - 60 - 100, Content.localPosition.y + Content.Find("0").localPosition.y, 1);
+        Run("drag Content 0 0 0 400 0 800", "click 0");
+        Assert.Equal(Common.GetString("@1009", 6), Find<Text>("tx_level").text);
+        Restart();
+        Run("drag 2 0 0 0 2000 0 9000");
+        Assert.Equal(-400 + 100, Content.localPosition.y + Content.Find("4").localPosition.y, 1);
+        Run("click 4");
+        Assert.Equal(Common.GetString("@1009", 20), Find<Text>("tx_level").text);
+        Restart();
+        Run("drag 2 0 0 0 2000 0 9000", "drag Content 0 0 0 -9000", "click 0");
+        Assert.Equal(Common.GetString("@1009", 1), Find<Text>("tx_level").text);
+    }
+
+    [Fact]
     public void OpenLevelShowsEditorForThatTemplateAndHidesList()
     {
         OpenLevel("3");
