@@ -4,8 +4,8 @@ using LitJson;
 
 /// <summary>
 /// Level-editor item for a fixed block. EditMapEditor adds it to an "Edit_FixNN" prefab and sets
-/// Sname after Awake; Sname is the prefab name, written back as "name". The pig and the coin pile
-/// are the same item under their own names.
+/// Sname after Awake; Sname is the prefab name, written back as "name". The pig, the coin pile and
+/// the scene prefab are the same item under their own names.
 /// </summary>
 public class EditFix : MonoBehaviour
 {
@@ -13,11 +13,11 @@ public class EditFix : MonoBehaviour
     public string Sname;
 
     protected EditMapEditor.TagerType mTagerType = EditMapEditor.TagerType.Fix;
-    private RectTransform ObjIcon;
+    protected RectTransform ObjIcon;
     private EditFixation Editor_Fixation;
     protected EditorLis sEditorLis;
 
-    public bool IsSelect
+    public virtual bool IsSelect
     {
         set
         {
@@ -90,7 +90,11 @@ public class EditFix : MonoBehaviour
     {
         string[] pos = Json_LineData["pos"].ToString().Split('|');
         float rotate = float.Parse(Json_LineData["rotate"].ToString());
+        Place(pos, rotate);
+    }
 
+    protected void Place(string[] pos, float rotate)
+    {
         ObjIcon.anchoredPosition = new Vector2(float.Parse(pos[0]), float.Parse(pos[1]));
         ObjIcon.localEulerAngles = new Vector3(0, 0, rotate);
         Editor_Fixation.SetSizeStart(ObjIcon.anchoredPosition, ObjIcon.sizeDelta, ObjIcon.localEulerAngles.z);

@@ -562,6 +562,7 @@ public class EditMapEditor : EffectWidget
         int index = GetTagerIndex();
         tager.name = index + string.Empty;
         TagerData tagerData = new TagerData(index, tager, editLine);
+        editLine.EveneBtnSelect = delegate () { SelectTager(tagerData.TagerIndex); };
         tager.GetComponent<Button>().onClick.AddListener(delegate { SelectTager(tagerData.TagerIndex); });
         objDump.gameObject.FindComponent<Button>("DestroyLine").onClick.AddListener(delegate { DestroyLine(tagerData.TagerIndex); });
         objDump.gameObject.FindComponent<Button>("Copy").onClick.AddListener(delegate { CopyThisObject(tagerData.TagerIndex); });

@@ -230,6 +230,7 @@ public class EditRubber : MonoBehaviour
 
         ClickNewTexture(texture);
         Rect_LineRenderer.anchoredPosition = new Vector2(float.Parse(linepos[0]), float.Parse(linepos[1]));
+        Rect_Move.anchoredPosition = Rect_LineRenderer.anchoredPosition;
         Rect_LineRenderer.localEulerAngles = new Vector3(0, 0, rotate);
         // The panel's angle field is updated to match the loaded rotation.
         sEditorLis.ChangeInput01(rotate);

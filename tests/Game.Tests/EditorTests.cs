@@ -32,7 +32,7 @@ public abstract class Editing : Scene
         {"name":"Edit_NoDraw","size":"50|60","pos":"37|38","rotate":"0"},{"name":"Edit_Image","texture":"component","linepos":"39|40","size":"70|80"},
         {"name":"Edit_Line","texture":"component","type":1,"loop":1,"collider":0,"rigidbody":1,"move":1,"showline":0,"rotate":"0","linewidth":"9","lineradius":"4","linepos":"41|42","vec":"-200|0|200|0"},
         {"name":"Edit_Trajectory","texture":"component","collider":1,"rigidbody":0,"showline":1,"rotate":"0","linewidth":"20","linepos":"43|44","start":"0|0","beziera":"50|50","bezierb":"100|50","end":"150|0"},
-        {"name":"Edit_SolidObj","texture":"move","functiontype":4,"type":1,"rigidbody":0,"loop":0,"rot_directio":1,"rot_time":1,"move_speed":3,"vec":"0|0|50|50","size":"100|50","pos":"45|46","rotate":"0"}
+        {"name":"Edit_SolidObj","texture":"move","functiontype":4,"type":1,"rigidbody":1,"loop":1,"rot_directio":1,"rot_time":1,"move_speed":3,"vec":"0|0|50|50","size":"100|50","pos":"45|46","rotate":"0"}
         """;
 
     /// <summary>Saves level 1 with these records (none: no file) and opens it.</summary>

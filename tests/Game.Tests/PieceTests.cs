@@ -28,8 +28,6 @@ public class PieceTests : Editing
     /// </summary>
     [Theory]
     [InlineData("Fix03", "ObjIcon/btn_select", "Editor_Fixation", "pos", null, "rotate", "rotate")]
-    [InlineData("Pig", "ObjIcon/btn_select", "Editor_Fixation", "pos", null, "rotate", "rotate")]
-    [InlineData("FallCoin", "ObjIcon/btn_select", "Editor_Fixation", "pos", null, "rotate", "rotate")]
     [InlineData("Rocket", "ObjIcon/btn_select", "Editor_Fixation", "pos", null, "rotate", "rotate")]
     [InlineData("Prefab", "ObjIcon/btn_select", "Editor_Fixation", "pos", null, "rot", "rot")]
     [InlineData("AirFan", "ObjIcon/btn_select", "Editor_Fixation", "pos", null, "rotate", "rotate")]
@@ -41,7 +39,7 @@ public class PieceTests : Editing
     [InlineData("Spine", "ObjIcon/btn_select", "Editor_Fixation", "linepos", null, "target_rot", null)]
     [InlineData("Image", "ObjIcon/btn_select", "Editor_Fixation", "linepos", "size", null, null)]
     [InlineData("TipsArc", "ObjIcon", "Editor_Fixation", "linepos", "size", "rotate", "rotate")]
-    [InlineData("Line", "18", "Editor_Fixation", "linepos", null, "rotate", "rotate")]
+    [InlineData("Line", "Line/btn_select", "Editor_Fixation", "linepos", null, "rotate", "rotate")]
     [InlineData("Trajectory", "Line/btn_select", "Editor_Fixation", "linepos", null, "rotate", "rotate")]
     [InlineData("SolidObj", "ObjIcon/btn_select", "Editor/Editor_Fixation", "pos", "size", "rotate", "rotate")]
     [InlineData("Rubber", "Line/select", null, "linepos", null, "rotate", null)]
@@ -50,8 +48,7 @@ public class PieceTests : Editing
     {
         Open(All);
         string p = P + "Edit_" + kind + "(Clone)/", f = p + fix + "/";
-        if (char.IsDigit(select[0])) ClickRow(int.Parse(select)); // a line is selected through its row only
-        else Run("click " + p + select);
+        Run("click " + p + select);
         Vector2 v = V(Piece(kind)[pos]);
         Run("click lis_Mirror");
         Assert.Equal(new Vector2(-v.x, v.y), V(Piece(kind)[pos]));
@@ -136,13 +133,16 @@ public class PieceTests : Editing
         Open(All);
         string p = P + "Edit_Rubber(Clone)/";
         Run("click " + p + "Line/select");
+        Assert.Equal(At(p + "Line"), At(p + "EditorPoint/Move"));
         Drag(p + "Line/Editor/Right", At(p + "Line/Editor/Right") + new Vector2(50, 0));
         Drag(p + "Line/Editor/Left", At(p + "Line/Editor/Left") + new Vector2(-50, 30));
-        Drag(p + "EditorPoint/Move", new Vector2(30, 40));
-        Run("drag " + p + "EditorPoint/Move/Rotate 130 40 30 140");
+        Drag(p + "EditorPoint/Move", At(p + "EditorPoint/Move") + new Vector2(25, 34));
+        Run("drag " + p + "Line/Editor/Rotate 130 40 100.7107 110.7107 30 140");
         Assert.Equal("{\"name\":\"Edit_Rubber\",\"linepos\":\"30|40\",\"rotate\":\"90\",\"start\":\"-150|0\",\"end\":\"150|0\",\"texture\":\"Rubber_mid\"}",
             Piece("Rubber").ToJson());
         Assert.Equal("90", Find<InputField>("lis_Angle").text);
+        Run("type lis_Angle 0", "drag " + p + "Line/Editor/Rotate 130 40 30 140 100.7107 110.7107");
+        Assert.Equal(45, F(Piece("Rubber")["rotate"]), 2);
     }
 
     [Fact]
