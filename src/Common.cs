@@ -62,19 +62,29 @@ public static class Common
     }
 
     /// <summary>
-    /// Captures a w x h area of the screen at x, y. Nothing is rendered here, so the capture is
-    /// blank.
+    /// Captures a w x h area of the screen at x, y.
     /// </summary>
     public static Texture2D Snapshoot(int w, int h, int x, int y)
     {
-        return new Texture2D(w, h);
+        Texture2D tex = new Texture2D(w, h);
+        tex.ReadPixels(new Rect(x, y, w, h), 0, 0);
+        tex.Apply();
+        return tex;
     }
 
     /// <summary>
-    /// Renders cam into a w x h texture. Nothing is rendered here, so the capture is blank.
+    /// Renders cam into a w x h render texture and reads it into a texture.
     /// </summary>
     public static Texture2D Snapshoot(Camera cam, int w, int h)
     {
-        return new Texture2D(w, h);
+        RenderTexture rt = new RenderTexture(w, h, 24);
+        cam.targetTexture = rt;
+        cam.Render();
+        RenderTexture.active = rt;
+        Texture2D tex = Snapshoot(w, h, 0, 0);
+        cam.targetTexture = null;
+        RenderTexture.active = null;
+        UnityEngine.Object.Destroy(rt);
+        return tex;
     }
 }

@@ -22,6 +22,12 @@ public class DrawLineTool : EffectWidget, IBeginDragHandler, IDragHandler, IEndD
     /// </summary>
     const float MinDistance = 10;
 
+    /// <summary>
+    /// The layer of the no-draw areas' colliders (Object_NoDraw, Object_Solid_UnableDraw): a stroke
+    /// does not start inside one and stops where it enters one.
+    /// </summary>
+    const int NoDrawLayer = 8;
+
     RectTransform mRect;
     LineRenderer LineModel;
     LineRenderer uLineRenderer;
@@ -29,6 +35,7 @@ public class DrawLineTool : EffectWidget, IBeginDragHandler, IDragHandler, IEndD
     List<Vector3> mLis_Position = new List<Vector3>();
 
     bool IsDrawOver;
+    bool IsBlocked;
 
     protected override void SuperOnAwake()
     {
@@ -42,12 +49,18 @@ public class DrawLineTool : EffectWidget, IBeginDragHandler, IDragHandler, IEndD
         if (IsDrawOver) return;
 
         mLis_Position.Clear();
-        mLis_Position.Add(ToLocal(eventData));
+        IsBlocked = InNoDraw(eventData);
+        if (!IsBlocked) mLis_Position.Add(ToLocal(eventData));
     }
 
     public void OnDrag(PointerEventData eventData)
     {
-        if (IsDrawOver) return;
+        if (IsDrawOver || IsBlocked) return;
+        if (InNoDraw(eventData))
+        {
+            IsBlocked = true;
+            return;
+        }
 
         Vector3 pos = ToLocal(eventData);
         float length = Vector3.Distance(pos, mLis_Position[mLis_Position.Count - 1]);
@@ -90,6 +103,11 @@ public class DrawLineTool : EffectWidget, IBeginDragHandler, IDragHandler, IEndD
         {
             EventDrawLineOver();
         }
+    }
+
+    bool InNoDraw(PointerEventData eventData)
+    {
+        return Physics2D.OverlapPoint(eventData.position, 1 << NoDrawLayer) != null;
     }
 
     Vector2 ToLocal(PointerEventData eventData)

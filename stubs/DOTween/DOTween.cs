@@ -1,5 +1,6 @@
 // Stand-in for DOTween (DG.Tweening): float, rotation and local-y tweens with delay, ease and OnComplete, run each
 // frame of the Unity stand-in's loop (Player.OnFrame, Time.deltaTime); start values are read when a tween starts.
+// As in safe mode, a tween whose target has been destroyed is dropped.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -23,6 +24,7 @@ namespace DG.Tweening
         public TweenCallback onComplete;
         internal float delay;
         internal Ease ease = Ease.OutQuad;
+        readonly UnityEngine.Object target;
         float duration, elapsed;
         bool started;
         readonly Func<Action<float>> startup;
@@ -31,10 +33,11 @@ namespace DG.Tweening
         static Tween() { Player.OnFrame += Tick; }
 
         // startup reads the start values and returns the setter taking the eased progress 0..1.
-        internal Tween(float duration, Func<Action<float>> startup)
+        internal Tween(float duration, Func<Action<float>> startup, UnityEngine.Object target = null)
         {
             this.duration = duration;
             this.startup = startup;
+            this.target = target;
             sTweens.Add(this);
         }
 
@@ -43,6 +46,7 @@ namespace DG.Tweening
             foreach (Tween t in sTweens.ToArray())
             {
                 if (!sTweens.Contains(t)) continue;
+                if ((object)t.target != null && t.target == null) { sTweens.Remove(t); continue; }
                 t.elapsed += Time.deltaTime;
                 if (t.elapsed >= t.delay) t.Goto(t.elapsed - t.delay);
             }
@@ -96,7 +100,7 @@ namespace DG.Tweening
                 Vector3 a = target.eulerAngles;
                 float x = Shortest(endValue.x - a.x), y = Shortest(endValue.y - a.y), z = Shortest(endValue.z - a.z);
                 return p => target.eulerAngles = new Vector3(a.x + x * p, a.y + y * p, a.z + z * p);
-            });
+            }, target);
         }
 
         static float Shortest(float d)
@@ -111,7 +115,7 @@ namespace DG.Tweening
             {
                 float a = target.localPosition.y;
                 return p => { Vector3 v = target.localPosition; target.localPosition = new Vector3(v.x, a + (endValue - a) * p, v.z); };
-            });
+            }, target);
         }
 
         public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }

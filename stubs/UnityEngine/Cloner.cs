@@ -39,7 +39,7 @@ namespace UnityEngine
         // The objects and components of the tree, without their field values.
         static GameObject Build(GameObject src, Dictionary<object, object> map)
         {
-            GameObject go = new GameObject(src.mName, (Transform)null) { mActive = src.mActive, tag = src.tag };
+            GameObject go = new GameObject(src.mName, (Transform)null) { mActive = src.mActive, tag = src.tag, layer = src.layer };
             map[src] = go;
             foreach (Component c in src.mComponents)
             {

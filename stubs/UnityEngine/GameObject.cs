@@ -14,6 +14,7 @@ namespace UnityEngine
         [NonSerialized] internal bool mActive = true, mScene;
 
         public string tag { get; set; } = "Untagged";
+        public int layer { get; set; }
 
         public GameObject(string name, params Type[] components)
         {

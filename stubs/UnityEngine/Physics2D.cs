@@ -1,9 +1,23 @@
 // Stand-in for the Unity engine: 2D physics as data (bodies, colliders, joints, materials, contacts); nothing simulates.
+// Point queries are answered from the colliders' shapes and transforms.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public enum RigidbodyType2D { Dynamic, Kinematic }
+
+    public static class Physics2D
+    {
+        // The first enabled collider of an active object on a layer of the mask whose shape holds the world point.
+        public static Collider2D OverlapPoint(Vector2 point, int layerMask)
+        {
+            foreach (GameObject go in Player.ActiveObjects())
+                if ((layerMask & 1 << go.layer) != 0)
+                    foreach (Component c in go.mComponents)
+                        if (c is Collider2D col && col.enabled && col.OverlapPoint(point)) return col;
+            return null;
+        }
+    }
     public enum ForceMode2D { Force }
 
     [DisallowMultipleComponent]
@@ -32,14 +46,32 @@ namespace UnityEngine
         public bool isTrigger { get; set; }
         public PhysicsMaterial2D sharedMaterial { get; set; }
         public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
+
+        public virtual bool OverlapPoint(Vector2 point) { return false; }
     }
 
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size { get; set; } = Vector2.one;
+
+        public override bool OverlapPoint(Vector2 point)
+        {
+            Vector2 p = transform.InverseTransformPoint(point);
+            return Mathf.Abs(p.x) <= size.x / 2f && Mathf.Abs(p.y) <= size.y / 2f;
+        }
     }
 
-    public class CircleCollider2D : Collider2D { }
+    public class CircleCollider2D : Collider2D
+    {
+        public float radius { get; set; } = 0.5f;
+
+        // The radius scales with the larger of the object's x and y scales.
+        public override bool OverlapPoint(Vector2 point)
+        {
+            Vector3 s = transform.lossyScale;
+            return Vector2.Distance(point, transform.position) <= radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Abs(s.y));
+        }
+    }
 
     public class PolygonCollider2D : Collider2D
     {
@@ -56,6 +88,18 @@ namespace UnityEngine
         }
 
         public void SetPath(int index, Vector2[] points) { mPaths[index] = (Vector2[])points.Clone(); }
+
+        // Even-odd rule over all paths, in the collider's local space.
+        public override bool OverlapPoint(Vector2 point)
+        {
+            Vector2 p = transform.InverseTransformPoint(point);
+            bool inside = false;
+            foreach (Vector2[] path in mPaths)
+                for (int i = 0, j = path.Length - 1; i < path.Length; j = i++)
+                    if ((path[i].y > p.y) != (path[j].y > p.y) && p.x < (path[j].x - path[i].x) * (p.y - path[i].y) / (path[j].y - path[i].y) + path[i].x)
+                        inside = !inside;
+            return inside;
+        }
     }
 
     public class EdgeCollider2D : Collider2D

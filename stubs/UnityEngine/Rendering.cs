@@ -1,4 +1,5 @@
 // Stand-in for the Unity engine: rendering as data (renderers, lines, materials, textures, sprites, cameras, canvas).
+// Nothing is drawn: a camera renders nothing and a capture (ReadPixels) reads blank pixels of the size asked.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -74,6 +75,17 @@ namespace UnityEngine
         public Texture2D(int width, int height) { mWidth = width; mHeight = height; mName = ""; }
 
         public static Texture2D whiteTexture { get { return sWhite ?? (sWhite = new Texture2D(4, 4)); } }
+
+        // From the screen or RenderTexture.active: blank pixels, as nothing is drawn.
+        public void ReadPixels(Rect source, int destX, int destY) { }
+        public void Apply() { }
+    }
+
+    public class RenderTexture : Texture
+    {
+        public static RenderTexture active { get; set; }
+
+        public RenderTexture(int width, int height, int depth) { mWidth = width; mHeight = height; mName = ""; }
     }
 
     public static class ImageConversion
@@ -145,6 +157,10 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
+        public RenderTexture targetTexture { get; set; }
+
+        public void Render() { }
+
         // The first enabled camera, on an active object tagged "MainCamera".
         public static Camera main
         {

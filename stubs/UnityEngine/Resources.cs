@@ -62,6 +62,7 @@ namespace UnityEngine
                 parent.mChildren.Add(go.mTransform);
             }
             if (Has(d, "active")) go.mActive = (bool)d["active"];
+            if (Has(d, "layer")) go.layer = (int)d["layer"];
             // Children first, so that a component member can name an object below its own.
             if (Has(d, "children"))
                 foreach (JsonData c in d["children"]) Build(c, go.mTransform);

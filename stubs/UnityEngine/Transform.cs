@@ -143,10 +143,15 @@ namespace UnityEngine
         #endregion
     }
 
-    // Anchors and pivot are centred: anchoredPosition is localPosition x/y and rect is centred on it.
+    // The pivot is centred and the anchors lie symmetric about the parent's centre (centred, or stretched over the
+    // whole parent): anchoredPosition is localPosition x/y and rect is centred on it, as large as the parent's rect
+    // over the anchors' span plus sizeDelta.
     public class RectTransform : Transform
     {
         Vector2 mSizeDelta = new Vector2(100f, 100f);
+
+        public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
+        public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
 
         public Vector2 anchoredPosition
         {
@@ -165,7 +170,15 @@ namespace UnityEngine
             }
         }
 
-        public Rect rect { get { return new Rect(-mSizeDelta.x / 2f, -mSizeDelta.y / 2f, mSizeDelta.x, mSizeDelta.y); } }
+        public Rect rect
+        {
+            get
+            {
+                Vector2 span = parent is RectTransform p ? new Vector2(p.rect.width * (anchorMax.x - anchorMin.x), p.rect.height * (anchorMax.y - anchorMin.y)) : Vector2.zero;
+                Vector2 size = mSizeDelta + span;
+                return new Rect(-size.x / 2f, -size.y / 2f, size.x, size.y);
+            }
+        }
     }
 
     public static class RectTransformUtility

@@ -43,6 +43,19 @@ public class LevelPieceTests : Level
     }
 
     [Fact]
+    public void BeltSpansItsWidthAndPushesATrajectoryThroughItsSegments()
+    {
+        Preview(Pig, "{'name':'Edit_Conveyor','size':'600|60','pos':'0|-100','rotate':'90','friction':'2'}",
+            "{'name':'Edit_Trajectory','texture':'component','collider':1,'rigidbody':1,'showline':1,'rotate':'0','linewidth':'10','linepos':'0|0','start':'0|0','beziera':'10|10','bezierb':'20|10','end':'30|0'}");
+        Draw();
+        Transform top = Part("Object_Conveyor(Clone)", "ObjIcon/collider_top");
+        Assert.Equal(new Vector2(600, 10), top.GetComponent<BoxCollider2D>().size);
+        Rigidbody2D path = Part<Rigidbody2D>("Object_Trajectory(Clone)", "Line");
+        top.gameObject.SendMessage("OnCollisionStay2D", new Collision2D(path.transform.Find("cc2d").gameObject));
+        Assert.Equal(0.005f / path.mass / 60, path.velocity.y, 6);
+    }
+
+    [Fact]
     public void PortalSendsBallOutOfTheOtherGateAtItsSpeedAlongThatGate()
     {
         Preview(Portal);

@@ -99,6 +99,19 @@ public class PreviewTests : Level
     }
 
     [Fact]
+    public void NoStrokeStartsInANoDrawAreaOrUnableDrawSolidAndOneBesideStopsAtIt()
+    {
+        Preview(Pig, "{'name':'Edit_NoDraw','size':'120|80','pos':'500|300','rotate':'0'}", Solid(7, 0));
+        string before = Find<Text>("Tx_Length").text;
+        Run("drag DrawLinePanel(Clone) 500 300 520 300 560 300", "drag DrawLinePanel(Clone) 10 10 30 10 60 10");
+        Assert.Null(Host.Find("DrawLinePanel(Clone)").Find("DrawLine(Clone)"));
+        Assert.Equal(before, Find<Text>("Tx_Length").text);
+        Run("drag DrawLinePanel(Clone) 380 300 400 300 420 300 450 300 420 300 400 300");
+        Assert.Equal(3, Part<LineRenderer>("DrawLinePanel(Clone)", "DrawLine(Clone)").positionCount);
+        Assert.Equal("40", Find<Text>("Tx_Length").text);
+    }
+
+    [Fact]
     public void CoinPileTurnsRockerThenDropsCoinsThenCountsDown()
     {
         LevelUI ui = new GameObject("LevelUI").AddComponent<LevelUI>();
