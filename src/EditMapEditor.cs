@@ -1363,9 +1363,11 @@ public class EditMapEditor : EffectWidget
     /// </summary>
     void Thumbnail()
     {
-        Snapshoot();
+        Destroy(Snapshoot());
         mEdit.gameObject.SetActive(true);
         mSnapshoot.gameObject.SetActive(false);
+        // The capture is released once it is no longer shown.
+        Destroy(mSnapshoot.texture);
         if (OnClickSaveOver != null)
         {
             OnClickSaveOver();

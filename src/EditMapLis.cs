@@ -118,7 +118,8 @@ public class EditMapLis : MonoBehaviour {
     /// </summary>
     void InitTexture() {
         // Rebuilt in full so the texture index always matches the template index after levels are
-        // added.
+        // added. The textures of the last load are released first.
+        foreach (Texture2D old in mLis_Texture) { Destroy(old); }
         mLis_Texture.Clear();
         for (int a = 0; a < lis_MapTemplate.Count; a++) {
             Texture2D mTexture2D = new Texture2D(256, 256);
@@ -129,6 +130,7 @@ public class EditMapLis : MonoBehaviour {
             else {
                 // With no file on disk, it falls back to a Resources asset under the same path.
                 // That result can be null if no asset exists.
+                Destroy(mTexture2D);
                 mTexture2D = Resources.Load<Texture2D>(MapBrief + "level_" + lis_MapTemplate[a].key);
             }
             mLis_Texture.Add(mTexture2D);

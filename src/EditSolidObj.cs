@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using System.IO;
+using System.Globalization;
 using LitJson;
 using DG.Tweening;
 
@@ -169,7 +170,8 @@ public class EditSolidObj : MonoBehaviour
         eObjType = type;
         if (sImageDrawBase != null)
         {
-            Destroy(sImageDrawBase);
+            // Removed at once: a second Graphic can't be added while this one is still attached.
+            DestroyImmediate(sImageDrawBase);
             sImageDrawBase = null;
 
         }
@@ -220,9 +222,12 @@ public class EditSolidObj : MonoBehaviour
             sRawImageMove.NeedMoveUV = true;
             sRawImageMove.NeedSelfAdaption = true;
         }
-        // Each call adds another Button and listener, so calling this more than once makes one
-        // click fire OnClickSelect more than once.
-        WJUtils.FindComponent<RectTransform>(gameObject, "btn_select").gameObject.AddComponent<Button>().onClick.AddListener(OnClickSelect);
+        // The Button and its listener are added only once, like RawImageMove above.
+        RectTransform btn_select = WJUtils.FindComponent<RectTransform>(gameObject, "btn_select");
+        if (btn_select.GetComponent<Button>() == null)
+        {
+            btn_select.gameObject.AddComponent<Button>().onClick.AddListener(OnClickSelect);
+        }
         // Applies the current behaviour type, so SetTypeAndAttribute ends up applying the texture
         // twice.
         ClickNewTexture(eAttributeType);
@@ -256,6 +261,7 @@ public class EditSolidObj : MonoBehaviour
             }
         }
 
+        WJUtils.FindComponent<RectTransform>(gameObject, "sp_gravity").gameObject.SetActive(false);
         switch (eAttributeType)
         {
             case AttributeType.Component:
@@ -266,8 +272,7 @@ public class EditSolidObj : MonoBehaviour
                 break;
             case AttributeType.Seesaw:
                 newTexture = "seesaw";
-                // The seesaw marker is switched on here; no other case in this method switches it
-                // off.
+                // The seesaw marker, switched off above for every other behaviour.
                 WJUtils.FindComponent<RectTransform>(gameObject, "sp_gravity").gameObject.SetActive(true);
                 break;
             case AttributeType.FixedRotation:
@@ -343,11 +348,8 @@ public class EditSolidObj : MonoBehaviour
             }
         }
         Lis_TrackModel.RemoveAt(index);
-        // Skipped when the list is empty, so the old track line stays drawn.
-        if (Lis_TrackModel.Count != 0)
-        {
-            OnEditTrack();
-        }
+        // Also run when the list is empty, so the removed track line is cleared.
+        OnEditTrack();
     }
     bool IsLoop;
     bool IsOpenRigidbody;
@@ -430,8 +432,9 @@ public class EditSolidObj : MonoBehaviour
         Json_MetaData += "\"rigidbody\":" + (IsOpenRigidbody ? 1 : 0) + ",";
         Json_MetaData += "\"loop\":" + (IsLoop ? 1 : 0) + ",";
         Json_MetaData += "\"rot_directio\":" + (fRotate_Directio) + ",";
-        Json_MetaData += "\"rot_time\":" + (fRotate_Time) + ",";
-        Json_MetaData += "\"move_speed\":" + (fMove_Speed) + ",";
+        // Unquoted JSON numbers take a '.' whatever the culture.
+        Json_MetaData += "\"rot_time\":" + (fRotate_Time.ToString(CultureInfo.InvariantCulture)) + ",";
+        Json_MetaData += "\"move_speed\":" + (fMove_Speed.ToString(CultureInfo.InvariantCulture)) + ",";
         string mLinePoints = string.Empty;
         if (MoveLine != null)
         {

@@ -133,13 +133,12 @@ public class EditTipsArc : MonoBehaviour
         float rotate = float.Parse(Json_LineData["rotate"].ToString());
 
         this.TextureName = TextureName;
+        // The texture comes first, so the saved size below replaces the sprite's native size.
+        ClickNewTexture(TextureName);
         ObjIcon.rectTransform.localEulerAngles = new Vector3(0f, 0f, rotate);
         ObjIcon.rectTransform.sizeDelta = new Vector2(float.Parse(size[0]), float.Parse(size[1]));
         ObjIcon.rectTransform.anchoredPosition = new Vector2(float.Parse(linepos[0]), float.Parse(linepos[1]));
         Editor_Fixation.SetSizeStart(ObjIcon.rectTransform.anchoredPosition, ObjIcon.rectTransform.sizeDelta, ObjIcon.rectTransform.localEulerAngles.z);
-        // Because ClickNewTexture calls SetNativeSize, the size just read from JSON is overwritten
-        // by the sprite's native size.
-        ClickNewTexture(TextureName);
 
         sEditorLis.ChangeInput01(rotate);
     }

@@ -82,19 +82,19 @@ public class EditTipsText : MonoBehaviour
     // 居中
     void OnClickCentered()
     {
-        txt.rectTransform.anchoredPosition = new Vector2(0, txt.rectTransform.anchoredPosition.y);
-        // Both masks follow the text so the hit areas stay on it.
-        dragmask.anchoredPosition = txt.rectTransform.anchoredPosition;
+        dragmask.anchoredPosition = new Vector2(0, dragmask.anchoredPosition.y);
+        // selectmask and the text, once a prefab is chosen, follow dragmask as after a drag.
         selectmask.anchoredPosition = dragmask.anchoredPosition;
+        DragMove(dragmask, dragmask.anchoredPosition);
     }
 
     // 左右镜像
     void OnClickMirroring()
     {
         // Mirrors about X = 0, e.g. (80, 200) becomes (-80, 200).
-        txt.rectTransform.anchoredPosition = new Vector2(txt.rectTransform.anchoredPosition.x * -1, txt.rectTransform.anchoredPosition.y);
-        dragmask.anchoredPosition = txt.rectTransform.anchoredPosition;
+        dragmask.anchoredPosition = new Vector2(dragmask.anchoredPosition.x * -1, dragmask.anchoredPosition.y);
         selectmask.anchoredPosition = dragmask.anchoredPosition;
+        DragMove(dragmask, dragmask.anchoredPosition);
     }
 
     /// <summary>
@@ -248,8 +248,8 @@ public class EditTipsText : MonoBehaviour
     public string ToJson()
     {
         string GetJson = "\"name\":\"Edit_TipsText\",";
-        // Throws if no text prefab loaded, since txt is then null.
-        GetJson += "\"pos\":\"" + txt.rectTransform.anchoredPosition.x + "|" + txt.rectTransform.anchoredPosition.y + "\",";
+        // dragmask holds the text's position, and the hint's place before a prefab is chosen.
+        GetJson += "\"pos\":\"" + dragmask.anchoredPosition.x + "|" + dragmask.anchoredPosition.y + "\",";
         GetJson += "\"prefab_name\":\"" + ScenePrefabName + "\"";
         return GetJson;
     }

@@ -63,8 +63,7 @@ public class ObjectConveyor : EffectWidget
                 msg = ball.transform.parent.gameObject.GetComponent<ColliderMessage>();
                 if (msg.mColliderType == ColliderMessage.ColliderType.Line)
                 {
-                    // This force is not scaled by Friction, unlike the other three.
-                    ball.transform.parent.gameObject.GetComponent<Rigidbody2D>().AddForce(ObjIcon.transform.right * 0.005f);
+                    ball.transform.parent.gameObject.GetComponent<Rigidbody2D>().AddForce(ObjIcon.transform.right * 0.005f * Friction);
                 }
             }
         }

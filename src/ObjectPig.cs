@@ -131,11 +131,14 @@ class ObjectPig : EffectWidget
 
         if (!IsLoop)
         {
-            // With EndAni set, the one-shot animation itself is never played. The call goes
-            // straight on to EndAni, so Lost shows only the loss loop.
+            // With EndAni set, the one-shot animation plays first and EndAni follows when it
+            // completes, so Lost shows the loss clip, then the loss loop.
             if (EndAni != string.Empty)
             {
-                ChangeAni(EndAni, EndAniIsLoop);
+                animation.AnimationState.SetAnimation(0, NowAni, false).Complete += delegate (TrackEntry entry1)
+                {
+                    ChangeAni(EndAni, EndAniIsLoop);
+                };
             }
             else
             {

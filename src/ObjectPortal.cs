@@ -142,12 +142,12 @@ public class ObjectPortal : EffectWidget
                 Destroy(ball.transform.parent.gameObject);
             }
         }
-        else
+        else if (colliderMsg != null)
         {
             // Exit branch: the ball leaves along this gate's local right axis at the speed it
             // entered with. For example, an entry velocity of (3, 4) gives speed 5, so a gate
-            // rotated 90 degrees sends it out at (0, 5). Any collider entering while the flag is
-            // set must carry a ColliderMessage.
+            // rotated 90 degrees sends it out at (0, 5). A collider without a ColliderMessage
+            // entering while the flag is set is left alone.
             colliderMsg.gameObject.GetComponent<Rigidbody2D>().velocity = Portal_01.transform.right * vec_Velocity.magnitude;
             Graphic_Portal_01.AnimationState.SetAnimation(3, "aniClickOut", false);
         }
@@ -190,7 +190,7 @@ public class ObjectPortal : EffectWidget
                 Destroy(ball.transform.parent.gameObject);
             }
         }
-        else
+        else if (colliderMsg != null)
         {
             colliderMsg.gameObject.GetComponent<Rigidbody2D>().velocity = Portal_02.transform.right * vec_Velocity.magnitude;
             Graphic_Portal_02.AnimationState.SetAnimation(3, "aniClickOut", false);

@@ -27,9 +27,9 @@ public class ObjectPrefab : EffectWidget
             Object.transform.localPosition = new Vector2(float.Parse(strPos[0]), float.Parse(strPos[1]));
             Object.transform.localEulerAngles = new Vector3(0, 0, float.Parse(strRot));
         }
-        catch (Exception)
+        catch (Exception e)
         {
-            Debug.LogError("没有这个物体的预制");
+            Debug.LogError("没有这个物体的预制: " + e.Message);
         }
 
     }

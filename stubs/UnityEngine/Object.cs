@@ -35,6 +35,11 @@ namespace UnityEngine
             if (obj != null) Player.sDestroys.Add(obj);
         }
 
+        public static void DestroyImmediate(Object obj)
+        {
+            if (obj != null) Player.DestroyNow(obj);
+        }
+
         public static T[] FindObjectsOfType<T>() where T : Object
         {
             List<T> found = new List<T>();

@@ -30,7 +30,7 @@ public class LevelPieceTests : Level
         return e == null ? null : e.Animation.Name;
     }
 
-    [Theory, InlineData("PlayerBall", 0.1f), InlineData("GravitySolid", 0.1f), InlineData("Line", 0.02f), InlineData("cc2d", 0.005f), InlineData("None", 0f)]
+    [Theory, InlineData("PlayerBall", 0.1f), InlineData("GravitySolid", 0.1f), InlineData("Line", 0.02f), InlineData("cc2d", 0.01f), InlineData("None", 0f)]
     public void ConveyorPushesWhatTouchesItsTopAlongItScaledByFriction(string kind, float push)
     {
         Preview(Pig, "{'name':'Edit_Conveyor','size':'300|40','pos':'0|-100','rotate':'90','friction':'2'}");
@@ -52,7 +52,7 @@ public class LevelPieceTests : Level
         Assert.Equal(new Vector2(600, 10), top.GetComponent<BoxCollider2D>().size);
         Rigidbody2D path = Part<Rigidbody2D>("Object_Trajectory(Clone)", "Line");
         top.gameObject.SendMessage("OnCollisionStay2D", new Collision2D(path.transform.Find("cc2d").gameObject));
-        Assert.Equal(0.005f / path.mass / 60, path.velocity.y, 6);
+        Assert.Equal(0.01f / path.mass / 60, path.velocity.y, 6);
     }
 
     [Fact]
@@ -61,8 +61,10 @@ public class LevelPieceTests : Level
         Preview(Portal);
         Transform gate1 = Part("Object_Portal(Clone)", "Portal_01/transfer"), gate2 = Part("Object_Portal(Clone)", "Portal_02/transfer");
         Rigidbody2D ball = Body(Type.PlayerBall).GetComponent<Rigidbody2D>();
+        Collider2D plain = new GameObject("plain").AddComponent<BoxCollider2D>();
         ball.velocity = new Vector2(3, 4);
         Contact(gate1, "OnTriggerEnter2D", ball);
+        Contact(gate2, "OnTriggerEnter2D", plain);
         Assert.Equal(gate2.position, ball.transform.position);
         Assert.Equal(Vector2.zero, ball.velocity);
         Assert.False(Part<PolygonCollider2D>("Object_Portal(Clone)", "Portal_02/rebound").enabled);
@@ -73,6 +75,8 @@ public class LevelPieceTests : Level
         Assert.True(Part<PolygonCollider2D>("Object_Portal(Clone)", "Portal_02/rebound").enabled);
         Contact(gate2, "OnTriggerEnter2D", ball);
         Assert.Equal(gate1.position, ball.transform.position);
+        Contact(gate1, "OnTriggerEnter2D", plain);
+        Assert.True(plain);
     }
 
     [Fact]
@@ -147,8 +151,8 @@ public class LevelPieceTests : Level
         Assert.Equal("idle", Anim());
     }
 
-    [Theory, InlineData("Win", "win", "SFX:fullcoin"), InlineData("Lost", "lose2", null)]
-    public void WinAndLostLockThePigsAnimation(string call, string anim, string sound)
+    [Theory, InlineData("Win", "win", "win", "SFX:fullcoin"), InlineData("Lost", "lose", "lose2", null)]
+    public void WinAndLostLockThePigsAnimation(string call, string anim, string locked, string sound)
     {
         Preview(Pig, Coins(5));
         Draw();
@@ -159,7 +163,7 @@ public class LevelPieceTests : Level
         Assert.Equal(sound != null, Platform.SoundOutput.Playing.Contains(sound));
         Contact(Part("Object_Pig(Clone)", "ObjIcon/coins/destroy"), "OnTriggerEnter2D", Host.Find("Object_Coin(Clone)").Find("collider"));
         Run("wait 11");
-        Assert.Equal(anim, Anim());
+        Assert.Equal(locked, Anim());
         Assert.Equal("1/3", Part<Text>("Object_Pig(Clone)", "ObjIcon/coinNum").text);
     }
 

@@ -113,6 +113,14 @@ public class PieceTests : Editing
         Assert.Equal(0, (int)Piece("SolidObj")["rot_directio"]);
         Run("click lis_Direction");
         Assert.Equal(1, (int)Piece("SolidObj")["rot_directio"]);
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try { Assert.Equal(2.5, (double)Piece("SolidObj")["rot_time"]); } finally { CultureInfo.CurrentCulture = culture; }
+        Find<EditSolidObj>(P + "Edit_SolidObj(Clone)").SetTypeAndAttribute(EditSolidObj.ObjType.Rectangle, EditSolidObj.AttributeType.Gravity);
+        Run("click BackGround", "click " + P + "Edit_SolidObj(Clone)/ObjIcon/btn_select");
+        Assert.Single(Selected);
+        Assert.Equal("gravity", (string)Piece("SolidObj")["texture"]);
+        Assert.Equal(1, (int)Piece("SolidObj")["type"]);
     }
 
     [Fact]
@@ -183,6 +191,16 @@ public class PieceTests : Editing
     }
 
     [Fact]
+    public void TextTipWithNoPrefabMirrorsAndSaves()
+    {
+        Open();
+        Run("click btn_other", "click other_05");
+        Drag(P + "Edit_TipsText(Clone)/dragmask", new Vector2(30, 20));
+        Assert.Empty(MapListTests.Errors(() => Run("click lis_Mirror")));
+        Assert.Equal("-30|20", (string)Piece("TipsText")["pos"]);
+    }
+
+    [Fact]
     public void TextTipDragMovesText()
     {
         Open(All);
@@ -192,11 +210,11 @@ public class PieceTests : Editing
     }
 
     [Fact]
-    public void TipsArcTakesItsTextureAtItsSpriteSize()
+    public void TipsArcTakesItsTextureAndKeepsItsSavedSize()
     {
         Open("{\"name\":\"Edit_TipsArc\",\"texture\":\"curvebig\",\"linepos\":\"1|2\",\"size\":\"10|10\",\"rotate\":\"0\"}");
         Assert.Equal("curvebig", (string)Piece("TipsArc")["texture"]);
-        Assert.Equal("1|1", (string)Piece("TipsArc")["size"]);
+        Assert.Equal("10|10", (string)Piece("TipsArc")["size"]);
     }
 
     [Fact]
