@@ -122,15 +122,16 @@ public class EditMapLis : MonoBehaviour {
         foreach (Texture2D old in mLis_Texture) { Destroy(old); }
         mLis_Texture.Clear();
         for (int a = 0; a < lis_MapTemplate.Count; a++) {
-            Texture2D mTexture2D = new Texture2D(256, 256);
+            Texture2D mTexture2D;
             byte[] data = ResourceManager.LoadImageByte(MapBrief, "level_" + lis_MapTemplate[a].key);
             if (data != null) {
+                // Made only here, so a level with no file makes no texture to throw away.
+                mTexture2D = new Texture2D(256, 256);
                 mTexture2D.LoadImage(data);
             }
             else {
                 // With no file on disk, it falls back to a Resources asset under the same path.
                 // That result can be null if no asset exists.
-                Destroy(mTexture2D);
                 mTexture2D = Resources.Load<Texture2D>(MapBrief + "level_" + lis_MapTemplate[a].key);
             }
             mLis_Texture.Add(mTexture2D);
