@@ -117,191 +117,191 @@ public class EditMapEditor : EffectWidget
         /// Each constructor sets the index, the type tag, the matching typed field and the row
         /// label. The row must contain a Text named "Name" and a RectTransform named "Select".
         /// </summary>
-        public TagerData(int index, RectTransform tager, EditPrefab prefab)
+        public TagerData(int index, RectTransform tager, EditPrefab piece)
         {
             TagerIndex = index;
             eTagerType = TagerType.Prefab;
-            sEditPrefab = prefab;
+            sEditPrefab = piece;
             TagerObj = tager;
             tager.gameObject.FindComponent<Text>("Name").text = TagerIndex + "预制";
             Rect_Select = tager.gameObject.FindComponent<RectTransform>("Select");
         }
-        public TagerData(int index, RectTransform tager, EditSpine spine)
+        public TagerData(int index, RectTransform tager, EditSpine piece)
         {
             TagerIndex = index;
             eTagerType = TagerType.Spine;
-            sEditSpine = spine;
+            sEditSpine = piece;
             TagerObj = tager;
             tager.gameObject.FindComponent<Text>("Name").text = "Spine";
             Rect_Select = tager.gameObject.FindComponent<RectTransform>("Select");
         }
-        public TagerData(int index, RectTransform tager, EditTipsPen line)
+        public TagerData(int index, RectTransform tager, EditTipsPen piece)
         {
             TagerIndex = index;
             eTagerType = TagerType.TipsPen;
-            sEditTipsPen = line;
+            sEditTipsPen = piece;
             TagerObj = tager;
             tager.gameObject.FindComponent<Text>("Name").text = index + "- 笔提示";
             Rect_Select = tager.gameObject.FindComponent<RectTransform>("Select");
         }
-        public TagerData(int index, RectTransform tager, EditTipsText line)
+        public TagerData(int index, RectTransform tager, EditTipsText piece)
         {
             TagerIndex = index;
             eTagerType = TagerType.TipsText;
-            sEditTipsText = line;
+            sEditTipsText = piece;
             TagerObj = tager;
             tager.gameObject.FindComponent<Text>("Name").text = index + "- 文字提示";
             Rect_Select = tager.gameObject.FindComponent<RectTransform>("Select");
         }
-        public TagerData(int index, RectTransform tager, EditTipsArc line)
+        public TagerData(int index, RectTransform tager, EditTipsArc piece)
         {
             TagerIndex = index;
             eTagerType = TagerType.TipsArc;
-            sEditTipsArc = line;
+            sEditTipsArc = piece;
             TagerObj = tager;
             tager.gameObject.FindComponent<Text>("Name").text = index + "- 引导提示";
             Rect_Select = tager.gameObject.FindComponent<RectTransform>("Select");
         }
-        public TagerData(int index, RectTransform tager, EditTips line)
+        public TagerData(int index, RectTransform tager, EditTips piece)
         {
             TagerIndex = index;
             eTagerType = TagerType.Tips;
-            sEditTips = line;
+            sEditTips = piece;
             TagerObj = tager;
             tager.gameObject.FindComponent<Text>("Name").text = index + "- 引导提示";
             Rect_Select = tager.gameObject.FindComponent<RectTransform>("Select");
         }
-        public TagerData(int index, RectTransform tager, EditNoDraw line)
+        public TagerData(int index, RectTransform tager, EditNoDraw piece)
         {
             TagerIndex = index;
             eTagerType = TagerType.NoDraw;
-            sEditNoDraw = line;
+            sEditNoDraw = piece;
             TagerObj = tager;
             tager.gameObject.FindComponent<Text>("Name").text = index + "- 禁止画线";
             Rect_Select = tager.gameObject.FindComponent<RectTransform>("Select");
         }
-        public TagerData(int index, RectTransform tager, EditImage line)
+        public TagerData(int index, RectTransform tager, EditImage piece)
         {
             TagerIndex = index;
             eTagerType = TagerType.Image;
-            sEditImage = line;
+            sEditImage = piece;
             TagerObj = tager;
             tager.gameObject.FindComponent<Text>("Name").text = index + "- 图片";
             Rect_Select = tager.gameObject.FindComponent<RectTransform>("Select");
         }
-        public TagerData(int index, RectTransform tager, EditDrawLine line)
+        public TagerData(int index, RectTransform tager, EditDrawLine piece)
         {
             TagerIndex = index;
             eTagerType = TagerType.Line;
-            sEditDrawLine = line;
+            sEditDrawLine = piece;
             TagerObj = tager;
             tager.gameObject.FindComponent<Text>("Name").text = index + "- 线";
             Rect_Select = tager.gameObject.FindComponent<RectTransform>("Select");
         }
-        public TagerData(int index, RectTransform tager, EditSolidObj obj)
+        public TagerData(int index, RectTransform tager, EditSolidObj piece)
         {
             TagerIndex = index;
             eTagerType = TagerType.SolidObj;
-            sEditSolidObj = obj;
+            sEditSolidObj = piece;
             TagerObj = tager;
             tager.gameObject.FindComponent<Text>("Name").text = index + "- 特殊物体";
             Rect_Select = tager.gameObject.FindComponent<RectTransform>("Select");
         }
-        public TagerData(int index, RectTransform tager, EditTrajectory obj)
+        public TagerData(int index, RectTransform tager, EditTrajectory piece)
         {
             TagerIndex = index;
             eTagerType = TagerType.Trajectory;
-            sEditTrajectory = obj;
+            sEditTrajectory = piece;
             TagerObj = tager;
             tager.gameObject.FindComponent<Text>("Name").text = index + "- 弧线";
             Rect_Select = tager.gameObject.FindComponent<RectTransform>("Select");
         }
-        public TagerData(int index, RectTransform tager, EditPortal obj)
+        public TagerData(int index, RectTransform tager, EditPortal piece)
         {
             TagerIndex = index;
             eTagerType = TagerType.Portal;
-            sEditPortal = obj;
+            sEditPortal = piece;
             TagerObj = tager;
             tager.gameObject.FindComponent<Text>("Name").text = index + "- 传送门";
             Rect_Select = tager.gameObject.FindComponent<RectTransform>("Select");
         }
-        public TagerData(int index, RectTransform tager, EditAirFan obj)
+        public TagerData(int index, RectTransform tager, EditAirFan piece)
         {
             TagerIndex = index;
             eTagerType = TagerType.AirFan;
-            sEditAirFan = obj;
+            sEditAirFan = piece;
             TagerObj = tager;
             tager.gameObject.FindComponent<Text>("Name").text = index + "- 风扇";
             Rect_Select = tager.gameObject.FindComponent<RectTransform>("Select");
         }
-        public TagerData(int index, RectTransform tager, EditRocket obj)
+        public TagerData(int index, RectTransform tager, EditRocket piece)
         {
             TagerIndex = index;
             eTagerType = TagerType.Rocket;
-            sEditRocket = obj;
+            sEditRocket = piece;
             TagerObj = tager;
             tager.gameObject.FindComponent<Text>("Name").text = index + "- 火箭";
             Rect_Select = tager.gameObject.FindComponent<RectTransform>("Select");
         }
-        public TagerData(int index, RectTransform tager, EditConveyor obj)
+        public TagerData(int index, RectTransform tager, EditConveyor piece)
         {
             TagerIndex = index;
             eTagerType = TagerType.Conveyor;
-            sEditConveyor = obj;
+            sEditConveyor = piece;
             TagerObj = tager;
             tager.gameObject.FindComponent<Text>("Name").text = index + "- 传送门";
             Rect_Select = tager.gameObject.FindComponent<RectTransform>("Select");
         }
-        public TagerData(int index, RectTransform tager, EditMountPoint obj)
+        public TagerData(int index, RectTransform tager, EditMountPoint piece)
         {
             TagerIndex = index;
             eTagerType = TagerType.MountPoint;
-            sEditMountPoint = obj;
+            sEditMountPoint = piece;
             TagerObj = tager;
             tager.gameObject.FindComponent<Text>("Name").text = index + "- 传送门";
             Rect_Select = tager.gameObject.FindComponent<RectTransform>("Select");
         }
-        public TagerData(int index, RectTransform tager, EditAntigravity obj)
+        public TagerData(int index, RectTransform tager, EditAntigravity piece)
         {
             TagerIndex = index;
             eTagerType = TagerType.Antigravity;
-            sEditAntigravity = obj;
+            sEditAntigravity = piece;
             TagerObj = tager;
             tager.gameObject.FindComponent<Text>("Name").text = index + "- 反重力";
             Rect_Select = tager.gameObject.FindComponent<RectTransform>("Select");
         }
-        public TagerData(int index, RectTransform tager, EditRubber obj)
+        public TagerData(int index, RectTransform tager, EditRubber piece)
         {
             TagerIndex = index;
             eTagerType = TagerType.Rubber;
-            sEditRubber = obj;
+            sEditRubber = piece;
             TagerObj = tager;
             tager.gameObject.FindComponent<Text>("Name").text = index + "- 弹簧";
             Rect_Select = tager.gameObject.FindComponent<RectTransform>("Select");
         }
-        public TagerData(int index, RectTransform tager, EditFallCoin prefab)
+        public TagerData(int index, RectTransform tager, EditFallCoin piece)
         {
             TagerIndex = index;
             eTagerType = TagerType.FallCoin;
-            sEditFallCoin = prefab;
+            sEditFallCoin = piece;
             TagerObj = tager;
             tager.gameObject.FindComponent<Text>("Name").text = TagerIndex + "- 金币堆";
             Rect_Select = tager.gameObject.FindComponent<RectTransform>("Select");
         }
-        public TagerData(int index, RectTransform tager, EditPig prefab)
+        public TagerData(int index, RectTransform tager, EditPig piece)
         {
             TagerIndex = index;
             eTagerType = TagerType.Pig;
-            sEditPig = prefab;
+            sEditPig = piece;
             TagerObj = tager;
             tager.gameObject.FindComponent<Text>("Name").text = TagerIndex + "- 存钱罐";
             Rect_Select = tager.gameObject.FindComponent<RectTransform>("Select");
         }
-        public TagerData(int index, RectTransform tager, EditFix prefab)
+        public TagerData(int index, RectTransform tager, EditFix piece)
         {
             TagerIndex = index;
             eTagerType = TagerType.Fix;
-            sFix = prefab;
+            sFix = piece;
             TagerObj = tager;
             tager.gameObject.FindComponent<Text>("Name").text = TagerIndex + "- 固定块";
             Rect_Select = tager.gameObject.FindComponent<RectTransform>("Select");
@@ -383,13 +383,11 @@ public class EditMapEditor : EffectWidget
         base.SuperOnStart();
         // The level number is formatted through the "@1009" string entry.
         this.gameObject.FindComponent<Text>("tx_level").text = Common.GetString("@1009", mMapTemplate.MapIndex);
-        RawImage MapSketch = this.gameObject.FindComponent<RawImage>("MapSketch");
-        Texture2D texture2D = new Texture2D(100, 100);
         string json = ResourceManager.LoadFile(MapConfig, "level_" + mMapTemplate.key);
         if (json == string.Empty || json == null)
         {
-            Instantiate21();
-            Instantiate20();
+            InstantiatePig();
+            InstantiateFallCoin();
             return;
         }
         LoadJson(json);
@@ -439,76 +437,76 @@ public class EditMapEditor : EffectWidget
         switch (type)
         {
             case AddBtnType.fixation_01:
-                var eff01 = InstantiateFix("Edit_Fix01");
+                InstantiateFix("Edit_Fix01");
                 break;
             case AddBtnType.fixation_02:
-                var eff02 = InstantiateFix("Edit_Fix02");
+                InstantiateFix("Edit_Fix02");
                 break;
             case AddBtnType.fixation_03:
-                var eff03 = InstantiateFix("Edit_Fix03");
+                InstantiateFix("Edit_Fix03");
                 break;
             case AddBtnType.fixation_04:
-                var eff04 = InstantiateFix("Edit_Fix04");
+                InstantiateFix("Edit_Fix04");
                 break;
             case AddBtnType.fixation_05:
-                var eff05 = InstantiateFix("Edit_Fix05");
+                InstantiateFix("Edit_Fix05");
                 break;
             case AddBtnType.fixation_06:
-                var eff06 = InstantiateFix("Edit_Fix06");
+                InstantiateFix("Edit_Fix06");
                 break;
             case AddBtnType.fixation_07:
-                var eff07 = InstantiateFix("Edit_Fix07");
+                InstantiateFix("Edit_Fix07");
                 break;
             case AddBtnType.fixation_08:
-                var eff08 = InstantiateFix("Edit_Fix08");
+                InstantiateFix("Edit_Fix08");
                 break;
             case AddBtnType.fixation_09:
-                var eff09 = InstantiateFix("Edit_Fix09");
+                InstantiateFix("Edit_Fix09");
                 break;
             case AddBtnType.fixation_10:
-                var eff10 = InstantiateFix("Edit_Fix10");
+                InstantiateFix("Edit_Fix10");
                 break;
             case AddBtnType.fixation_11:
-                var eff11 = InstantiateFix("Edit_Fix11");
+                InstantiateFix("Edit_Fix11");
                 break;
             case AddBtnType.fixation_12:
-                var eff12 = InstantiateFix("Edit_Fix12");
+                InstantiateFix("Edit_Fix12");
                 break;
             case AddBtnType.fixation_13:
-                var eff13 = InstantiateFix("Edit_Fix13");
+                InstantiateFix("Edit_Fix13");
                 break;
             case AddBtnType.fixation_14:
-                var eff14 = InstantiateFix("Edit_Fix14");
+                InstantiateFix("Edit_Fix14");
                 break;
             case AddBtnType.fixation_15:
-                var eff15 = InstantiateFix("Edit_Fix15");
+                InstantiateFix("Edit_Fix15");
                 break;
             case AddBtnType.fixation_16:
-                var eff16 = InstantiateFix("Edit_Fix16");
+                InstantiateFix("Edit_Fix16");
                 break;
             case AddBtnType.fixation_17:
-                var eff17 = InstantiateFix("Edit_Fix17");
+                InstantiateFix("Edit_Fix17");
                 break;
             case AddBtnType.fixation_18:
-                var eff18 = InstantiateFix("Edit_Fix18");
+                InstantiateFix("Edit_Fix18");
                 break;
             case AddBtnType.fixation_19:
-                var eff19 = InstantiateFix("Edit_Fix19");
+                InstantiateFix("Edit_Fix19");
                 break;
             case AddBtnType.fixation_20:
-                var eff20 = InstantiateFix("Edit_Fix20");
+                InstantiateFix("Edit_Fix20");
                 break;
             case AddBtnType.fixation_21:
-                var eff21 = InstantiateFix("Edit_Fix21");
+                InstantiateFix("Edit_Fix21");
                 break;
             case AddBtnType.other_05:
-                var eff105 = Instantiate11();
+                InstantiateTipsText();
                 break;
             case AddBtnType.other_06:
-                var eff106 = Instantiate08();
+                InstantiateTips();
                 break;
             case AddBtnType.other_10:
-                var eff110 = Instantiate12();
+                InstantiateTipsPen();
                 break;
             default: break;
         }
@@ -531,13 +529,13 @@ public class EditMapEditor : EffectWidget
         GameObject objDump = Common.InstantiateDump("UI/Prefab/Edit/Edit_Spine", EditParent.gameObject);
         RectTransform tager = Instantiate(TagerModel, ObjContent.transform);
         tager.gameObject.SetActive(true);
-        EditSpine editLine = objDump.gameObject.GetComponent<EditSpine>();
+        EditSpine piece = objDump.gameObject.GetComponent<EditSpine>();
         int index = GetTagerIndex();
         tager.name = index + string.Empty;
-        TagerData tagerData = new TagerData(index, tager, editLine);
+        TagerData tagerData = new TagerData(index, tager, piece);
         // The callbacks capture tagerData and read TagerIndex when they run, not when they are
         // wired. They act on whatever index the entry holds at click time.
-        editLine.EveneBtnSelect = delegate () { SelectTager(tagerData.TagerIndex); };
+        piece.EveneBtnSelect = delegate () { SelectTager(tagerData.TagerIndex); };
         tager.GetComponent<Button>().onClick.AddListener(delegate { SelectTager(tagerData.TagerIndex); });
         objDump.gameObject.FindComponent<Button>("DestroySelf").onClick.AddListener(delegate { DestroyLine(tagerData.TagerIndex); });
         objDump.gameObject.FindComponent<Button>("DestroyLine").onClick.AddListener(delegate { DestroyLine(tagerData.TagerIndex); });
@@ -546,369 +544,369 @@ public class EditMapEditor : EffectWidget
         // as the only selected one.
         Lis_TagerData.Add(tagerData);
         SelectTager(tagerData.TagerIndex);
-        return editLine;
+        return piece;
     }
-    void OnClick01()
+    void OnClickLine()
     {
-        Instantiate01();
+        InstantiateLine();
     }
-    EditDrawLine Instantiate01()
+    EditDrawLine InstantiateLine()
     {
         RectTransform tager = Instantiate(TagerModel, ObjContent.transform);
         tager.gameObject.SetActive(true);
         GameObject objDump = Common.InstantiateDump("UI/Prefab/Edit/Edit_Line", EditParent.gameObject);
-        EditDrawLine editLine = objDump.gameObject.GetComponent<EditDrawLine>();
-        editLine.ChangeType(EditDrawLine.LineType.Line, false);
+        EditDrawLine piece = objDump.gameObject.GetComponent<EditDrawLine>();
+        piece.ChangeType(EditDrawLine.LineType.Line, false);
         int index = GetTagerIndex();
         tager.name = index + string.Empty;
-        TagerData tagerData = new TagerData(index, tager, editLine);
-        editLine.EveneBtnSelect = delegate () { SelectTager(tagerData.TagerIndex); };
+        TagerData tagerData = new TagerData(index, tager, piece);
+        piece.EveneBtnSelect = delegate () { SelectTager(tagerData.TagerIndex); };
         tager.GetComponent<Button>().onClick.AddListener(delegate { SelectTager(tagerData.TagerIndex); });
         objDump.gameObject.FindComponent<Button>("DestroyLine").onClick.AddListener(delegate { DestroyLine(tagerData.TagerIndex); });
         objDump.gameObject.FindComponent<Button>("Copy").onClick.AddListener(delegate { CopyThisObject(tagerData.TagerIndex); });
         Lis_TagerData.Add(tagerData);
         SelectTager(tagerData.TagerIndex);
-        return editLine;
+        return piece;
     }
-    void OnClick02()
+    void OnClickTrajectory()
     {
-        Instantiate02();
+        InstantiateTrajectory();
     }
-    EditTrajectory Instantiate02()
+    EditTrajectory InstantiateTrajectory()
     {
         GameObject objDump = Common.InstantiateDump("UI/Prefab/Edit/Edit_Trajectory", EditParent.gameObject);
         RectTransform tager = Instantiate(TagerModel, ObjContent.transform);
         tager.gameObject.SetActive(true);
-        EditTrajectory editLine = objDump.gameObject.GetComponent<EditTrajectory>();
+        EditTrajectory piece = objDump.gameObject.GetComponent<EditTrajectory>();
         int index = GetTagerIndex();
         tager.name = index + string.Empty;
-        TagerData tagerData = new TagerData(index, tager, editLine);
-        editLine.EveneBtnSelect = delegate () { SelectTager(tagerData.TagerIndex); };
+        TagerData tagerData = new TagerData(index, tager, piece);
+        piece.EveneBtnSelect = delegate () { SelectTager(tagerData.TagerIndex); };
         tager.GetComponent<Button>().onClick.AddListener(delegate { SelectTager(tagerData.TagerIndex); });
         objDump.gameObject.FindComponent<Button>("DestroyLine").onClick.AddListener(delegate { DestroyLine(tagerData.TagerIndex); });
         objDump.gameObject.FindComponent<Button>("Copy").onClick.AddListener(delegate { CopyThisObject(tagerData.TagerIndex); });
         Lis_TagerData.Add(tagerData);
         SelectTager(tagerData.TagerIndex);
-        return editLine;
+        return piece;
     }
-    void OnClick03()
+    void OnClickSolidCircle()
     {
-        Instantiate03();
+        InstantiateSolidCircle();
     }
-    EditSolidObj Instantiate03()
+    EditSolidObj InstantiateSolidCircle()
     {
         GameObject objDump = Common.InstantiateDump("UI/Prefab/Edit/Edit_SolidObj", EditParent.gameObject);
         RectTransform tager = Instantiate(TagerModel, ObjContent.transform);
         tager.gameObject.SetActive(true);
-        EditSolidObj editLine = objDump.gameObject.GetComponent<EditSolidObj>();
+        EditSolidObj piece = objDump.gameObject.GetComponent<EditSolidObj>();
         // One prefab serves circle, rectangle and triangle. eObjType is set before the component
-        // is registered, and the loader uses the saved "type" to pick among Instantiate03, 04 and
-        // 05.
-        editLine.eObjType = EditSolidObj.ObjType.Circle;
+        // is registered, and the loader uses the saved "type" to pick among InstantiateSolidCircle,
+        // InstantiateSolidRectangle and InstantiateSolidTriangle.
+        piece.eObjType = EditSolidObj.ObjType.Circle;
         int index = GetTagerIndex();
         tager.name = index + string.Empty;
-        TagerData tagerData = new TagerData(index, tager, editLine);
-        editLine.EveneBtnSelect = delegate () { SelectTager(tagerData.TagerIndex); };
+        TagerData tagerData = new TagerData(index, tager, piece);
+        piece.EveneBtnSelect = delegate () { SelectTager(tagerData.TagerIndex); };
         tager.GetComponent<Button>().onClick.AddListener(delegate { SelectTager(tagerData.TagerIndex); });
         objDump.gameObject.FindComponent<Button>("DestroyLine").onClick.AddListener(delegate { DestroyLine(tagerData.TagerIndex); });
         objDump.gameObject.FindComponent<Button>("Copy").onClick.AddListener(delegate { CopyThisObject(tagerData.TagerIndex); });
         Lis_TagerData.Add(tagerData);
         SelectTager(tagerData.TagerIndex);
-        return editLine;
+        return piece;
     }
-    void OnClick04()
+    void OnClickSolidRectangle()
     {
-        Instantiate04();
+        InstantiateSolidRectangle();
     }
-    EditSolidObj Instantiate04()
+    EditSolidObj InstantiateSolidRectangle()
     {
         GameObject objDump = Common.InstantiateDump("UI/Prefab/Edit/Edit_SolidObj", EditParent.gameObject);
         RectTransform tager = Instantiate(TagerModel, ObjContent.transform);
         tager.gameObject.SetActive(true);
-        EditSolidObj editLine = objDump.gameObject.GetComponent<EditSolidObj>();
-        editLine.eObjType = EditSolidObj.ObjType.Rectangle;
+        EditSolidObj piece = objDump.gameObject.GetComponent<EditSolidObj>();
+        piece.eObjType = EditSolidObj.ObjType.Rectangle;
         int index = GetTagerIndex();
         tager.name = index + string.Empty;
-        TagerData tagerData = new TagerData(index, tager, editLine);
-        editLine.EveneBtnSelect = delegate () { SelectTager(tagerData.TagerIndex); };
+        TagerData tagerData = new TagerData(index, tager, piece);
+        piece.EveneBtnSelect = delegate () { SelectTager(tagerData.TagerIndex); };
         tager.GetComponent<Button>().onClick.AddListener(delegate { SelectTager(tagerData.TagerIndex); });
         objDump.gameObject.FindComponent<Button>("DestroyLine").onClick.AddListener(delegate { DestroyLine(tagerData.TagerIndex); });
         objDump.gameObject.FindComponent<Button>("Copy").onClick.AddListener(delegate { CopyThisObject(tagerData.TagerIndex); });
         Lis_TagerData.Add(tagerData);
         SelectTager(tagerData.TagerIndex);
-        return editLine;
+        return piece;
     }
-    void OnClick05()
+    void OnClickSolidTriangle()
     {
-        Instantiate05();
+        InstantiateSolidTriangle();
     }
-    EditSolidObj Instantiate05()
+    EditSolidObj InstantiateSolidTriangle()
     {
         GameObject objDump = Common.InstantiateDump("UI/Prefab/Edit/Edit_SolidObj", EditParent.gameObject);
         RectTransform tager = Instantiate(TagerModel, ObjContent.transform);
         tager.gameObject.SetActive(true);
-        EditSolidObj editLine = objDump.gameObject.GetComponent<EditSolidObj>();
-        editLine.eObjType = EditSolidObj.ObjType.Triangle;
+        EditSolidObj piece = objDump.gameObject.GetComponent<EditSolidObj>();
+        piece.eObjType = EditSolidObj.ObjType.Triangle;
         int index = GetTagerIndex();
         tager.name = index + string.Empty;
-        TagerData tagerData = new TagerData(index, tager, editLine);
-        editLine.EveneBtnSelect = delegate () { SelectTager(tagerData.TagerIndex); };
+        TagerData tagerData = new TagerData(index, tager, piece);
+        piece.EveneBtnSelect = delegate () { SelectTager(tagerData.TagerIndex); };
         tager.GetComponent<Button>().onClick.AddListener(delegate { SelectTager(tagerData.TagerIndex); });
         objDump.gameObject.FindComponent<Button>("DestroyLine").onClick.AddListener(delegate { DestroyLine(tagerData.TagerIndex); });
         objDump.gameObject.FindComponent<Button>("Copy").onClick.AddListener(delegate { CopyThisObject(tagerData.TagerIndex); });
         Lis_TagerData.Add(tagerData);
         SelectTager(tagerData.TagerIndex);
-        return editLine;
+        return piece;
     }
-    void OnClick06()
+    void OnClickImage()
     {
-        Instantiate06();
+        InstantiateImage();
     }
-    EditImage Instantiate06()
+    EditImage InstantiateImage()
     {
         GameObject objDump = Common.InstantiateDump("UI/Prefab/Edit/Edit_Image", EditParent.gameObject);
         RectTransform tager = Instantiate(TagerModel, ObjContent.transform);
         tager.gameObject.SetActive(true);
-        EditImage editLine = objDump.gameObject.GetComponent<EditImage>();
+        EditImage piece = objDump.gameObject.GetComponent<EditImage>();
         int index = GetTagerIndex();
         tager.name = index + string.Empty;
-        TagerData tagerData = new TagerData(index, tager, editLine);
-        editLine.EveneBtnSelect = delegate () { SelectTager(tagerData.TagerIndex); };
+        TagerData tagerData = new TagerData(index, tager, piece);
+        piece.EveneBtnSelect = delegate () { SelectTager(tagerData.TagerIndex); };
         tager.GetComponent<Button>().onClick.AddListener(delegate { SelectTager(tagerData.TagerIndex); });
         objDump.gameObject.FindComponent<Button>("DestroyLine").onClick.AddListener(delegate { DestroyLine(tagerData.TagerIndex); });
         objDump.gameObject.FindComponent<Button>("Copy").onClick.AddListener(delegate { CopyThisObject(tagerData.TagerIndex); });
         Lis_TagerData.Add(tagerData);
         SelectTager(tagerData.TagerIndex);
-        return editLine;
+        return piece;
     }
-    void OnClick07()
+    void OnClickNoDraw()
     {
-        Instantiate07();
+        InstantiateNoDraw();
     }
-    EditNoDraw Instantiate07()
+    EditNoDraw InstantiateNoDraw()
     {
         GameObject objDump = Common.InstantiateDump("UI/Prefab/Edit/Edit_NoDraw", EditParent.gameObject);
         RectTransform tager = Instantiate(TagerModel, ObjContent.transform);
         tager.gameObject.SetActive(true);
-        EditNoDraw editLine = objDump.gameObject.GetComponent<EditNoDraw>();
+        EditNoDraw piece = objDump.gameObject.GetComponent<EditNoDraw>();
         int index = GetTagerIndex();
-        TagerData tagerData = new TagerData(index, tager, editLine);
-        editLine.EveneBtnSelect = delegate () { SelectTager(tagerData.TagerIndex); };
+        TagerData tagerData = new TagerData(index, tager, piece);
+        piece.EveneBtnSelect = delegate () { SelectTager(tagerData.TagerIndex); };
         tager.GetComponent<Button>().onClick.AddListener(delegate { SelectTager(tagerData.TagerIndex); });
         objDump.gameObject.FindComponent<Button>("DestroyLine").onClick.AddListener(delegate { DestroyLine(tagerData.TagerIndex); });
         objDump.gameObject.FindComponent<Button>("Copy").onClick.AddListener(delegate { CopyThisObject(tagerData.TagerIndex); });
         Lis_TagerData.Add(tagerData);
         SelectTager(tagerData.TagerIndex);
-        return editLine;
+        return piece;
     }
-    void OnClick08()
+    void OnClickTips()
     {
-        Instantiate08();
+        InstantiateTips();
     }
-    EditTips Instantiate08()
+    EditTips InstantiateTips()
     {
         GameObject objDump = Common.InstantiateDump("UI/Prefab/Edit/Edit_Tips", EditParent.gameObject);
         RectTransform tager = Instantiate(TagerModel, ObjContent.transform);
         tager.gameObject.SetActive(true);
-        EditTips editLine = objDump.gameObject.GetComponent<EditTips>();
+        EditTips piece = objDump.gameObject.GetComponent<EditTips>();
         int index = GetTagerIndex();
         tager.name = index + string.Empty;
-        TagerData tagerData = new TagerData(index, tager, editLine);
-        editLine.EveneBtnSelect = delegate () { SelectTager(tagerData.TagerIndex); };
+        TagerData tagerData = new TagerData(index, tager, piece);
+        piece.EveneBtnSelect = delegate () { SelectTager(tagerData.TagerIndex); };
         tager.GetComponent<Button>().onClick.AddListener(delegate { SelectTager(tagerData.TagerIndex); });
         objDump.gameObject.FindComponent<Button>("DestroyLine").onClick.AddListener(delegate { DestroyLine(tagerData.TagerIndex); });
         objDump.gameObject.FindComponent<Button>("Copy").onClick.AddListener(delegate { CopyThisObject(tagerData.TagerIndex); });
         Lis_TagerData.Add(tagerData);
         SelectTager(tagerData.TagerIndex);
-        return editLine;
+        return piece;
     }
-    void OnClick09()
+    void OnClickTipsArc()
     {
-        Instantiate09();
+        InstantiateTipsArc();
     }
-    EditTipsArc Instantiate09()
+    EditTipsArc InstantiateTipsArc()
     {
         GameObject objDump = Common.InstantiateDump("UI/Prefab/Edit/Edit_TipsArc", EditParent.gameObject);
         RectTransform tager = Instantiate(TagerModel, ObjContent.transform);
         tager.gameObject.SetActive(true);
-        EditTipsArc editLine = objDump.gameObject.GetComponent<EditTipsArc>();
+        EditTipsArc piece = objDump.gameObject.GetComponent<EditTipsArc>();
         int index = GetTagerIndex();
-        TagerData tagerData = new TagerData(index, tager, editLine);
-        editLine.EveneBtnSelect = delegate () { SelectTager(tagerData.TagerIndex); };
+        TagerData tagerData = new TagerData(index, tager, piece);
+        piece.EveneBtnSelect = delegate () { SelectTager(tagerData.TagerIndex); };
         tager.GetComponent<Button>().onClick.AddListener(delegate { SelectTager(tagerData.TagerIndex); });
         objDump.gameObject.FindComponent<Button>("DestroyLine").onClick.AddListener(delegate { DestroyLine(tagerData.TagerIndex); });
         objDump.gameObject.FindComponent<Button>("Copy").onClick.AddListener(delegate { CopyThisObject(tagerData.TagerIndex); });
         Lis_TagerData.Add(tagerData);
         SelectTager(tagerData.TagerIndex);
-        return editLine;
+        return piece;
     }
-    void OnClick10()
+    void OnClickPrefab()
     {
-        Instantiate10();
+        InstantiatePrefab();
     }
-    EditPrefab Instantiate10()
+    EditPrefab InstantiatePrefab()
     {
         GameObject objDump = Common.InstantiateDump("UI/Prefab/Edit/Edit_Prefab", EditParent.gameObject);
         RectTransform tager = Instantiate(TagerModel, ObjContent.transform);
         tager.gameObject.SetActive(true);
-        EditPrefab editLine = objDump.gameObject.GetComponent<EditPrefab>();
+        EditPrefab piece = objDump.gameObject.GetComponent<EditPrefab>();
         int index = GetTagerIndex();
-        TagerData tagerData = new TagerData(index, tager, editLine);
-        editLine.EveneBtnSelect = delegate () { SelectTager(tagerData.TagerIndex); };
+        TagerData tagerData = new TagerData(index, tager, piece);
+        piece.EveneBtnSelect = delegate () { SelectTager(tagerData.TagerIndex); };
         tager.GetComponent<Button>().onClick.AddListener(delegate { SelectTager(tagerData.TagerIndex); });
         objDump.gameObject.FindComponent<Button>("DestroyLine").onClick.AddListener(delegate { DestroyLine(tagerData.TagerIndex); });
         objDump.gameObject.FindComponent<Button>("Copy").onClick.AddListener(delegate { CopyThisObject(tagerData.TagerIndex); });
         Lis_TagerData.Add(tagerData);
         SelectTager(tagerData.TagerIndex);
-        return editLine;
+        return piece;
     }
-    void OnClick11()
+    void OnClickTipsText()
     {
-        Instantiate11();
+        InstantiateTipsText();
     }
-    EditTipsText Instantiate11()
+    EditTipsText InstantiateTipsText()
     {
         GameObject objDump = Common.InstantiateDump("UI/Prefab/Edit/Edit_TipsText", EditParent.gameObject);
         RectTransform tager = Instantiate(TagerModel, ObjContent.transform);
         tager.gameObject.SetActive(true);
-        EditTipsText editLine = objDump.gameObject.GetComponent<EditTipsText>();
+        EditTipsText piece = objDump.gameObject.GetComponent<EditTipsText>();
         int index = GetTagerIndex();
-        TagerData tagerData = new TagerData(index, tager, editLine);
-        editLine.EveneBtnSelect = delegate () { SelectTager(tagerData.TagerIndex); };
+        TagerData tagerData = new TagerData(index, tager, piece);
+        piece.EveneBtnSelect = delegate () { SelectTager(tagerData.TagerIndex); };
         tager.GetComponent<Button>().onClick.AddListener(delegate { SelectTager(tagerData.TagerIndex); });
         objDump.gameObject.FindComponent<Button>("DestroySelf").onClick.AddListener(delegate { DestroyLine(tagerData.TagerIndex); });
         objDump.gameObject.FindComponent<Button>("DestroyLine").onClick.AddListener(delegate { DestroyLine(tagerData.TagerIndex); });
         objDump.gameObject.FindComponent<Button>("Copy").onClick.AddListener(delegate { CopyThisObject(tagerData.TagerIndex); });
         Lis_TagerData.Add(tagerData);
         SelectTager(tagerData.TagerIndex);
-        return editLine;
+        return piece;
     }
-    void OnClick12()
+    void OnClickTipsPen()
     {
-        Instantiate12();
+        InstantiateTipsPen();
     }
-    EditTipsPen Instantiate12()
+    EditTipsPen InstantiateTipsPen()
     {
         GameObject objDump = Common.InstantiateDump("UI/Prefab/Edit/Edit_TipsPen", EditParent.gameObject);
         RectTransform tager = Instantiate(TagerModel, ObjContent.transform);
         tager.gameObject.SetActive(true);
-        EditTipsPen editLine = objDump.gameObject.GetComponent<EditTipsPen>();
+        EditTipsPen piece = objDump.gameObject.GetComponent<EditTipsPen>();
         int index = GetTagerIndex();
-        TagerData tagerData = new TagerData(index, tager, editLine);
-        editLine.EveneBtnSelect = delegate () { SelectTager(tagerData.TagerIndex); };
+        TagerData tagerData = new TagerData(index, tager, piece);
+        piece.EveneBtnSelect = delegate () { SelectTager(tagerData.TagerIndex); };
         tager.GetComponent<Button>().onClick.AddListener(delegate { SelectTager(tagerData.TagerIndex); });
         objDump.gameObject.FindComponent<Button>("DestroySelf").onClick.AddListener(delegate { DestroyLine(tagerData.TagerIndex); });
         objDump.gameObject.FindComponent<Button>("DestroyLine").onClick.AddListener(delegate { DestroyLine(tagerData.TagerIndex); });
         objDump.gameObject.FindComponent<Button>("Copy").onClick.AddListener(delegate { CopyThisObject(tagerData.TagerIndex); });
         Lis_TagerData.Add(tagerData);
         SelectTager(tagerData.TagerIndex);
-        return editLine;
+        return piece;
     }
-    void OnClick13()
+    void OnClickPortal()
     {
-        Instantiate13();
+        InstantiatePortal();
     }
-    EditPortal Instantiate13()
+    EditPortal InstantiatePortal()
     {
         GameObject objDump = Common.InstantiateDump("UI/Prefab/Edit/Edit_Portal", EditParent.gameObject);
         RectTransform tager = Instantiate(TagerModel, ObjContent.transform);
         tager.gameObject.SetActive(true);
-        EditPortal editLine = objDump.gameObject.GetComponent<EditPortal>();
+        EditPortal piece = objDump.gameObject.GetComponent<EditPortal>();
         int index = GetTagerIndex();
-        TagerData tagerData = new TagerData(index, tager, editLine);
-        editLine.EveneBtnSelect = delegate () { SelectTager(tagerData.TagerIndex); };
+        TagerData tagerData = new TagerData(index, tager, piece);
+        piece.EveneBtnSelect = delegate () { SelectTager(tagerData.TagerIndex); };
         tager.GetComponent<Button>().onClick.AddListener(delegate { SelectTager(tagerData.TagerIndex); });
         objDump.gameObject.FindComponent<Button>("DestroyLine").onClick.AddListener(delegate { DestroyLine(tagerData.TagerIndex); });
         objDump.gameObject.FindComponent<Button>("Copy").onClick.AddListener(delegate { CopyThisObject(tagerData.TagerIndex); });
         Lis_TagerData.Add(tagerData);
         SelectTager(tagerData.TagerIndex);
-        return editLine;
+        return piece;
     }
-    void OnClick14()
+    void OnClickAirFan()
     {
-        Instantiate14();
+        InstantiateAirFan();
     }
-    EditAirFan Instantiate14()
+    EditAirFan InstantiateAirFan()
     {
         GameObject objDump = Common.InstantiateDump("UI/Prefab/Edit/Edit_AirFan", EditParent.gameObject);
         RectTransform tager = Instantiate(TagerModel, ObjContent.transform);
         tager.gameObject.SetActive(true);
-        EditAirFan editLine = objDump.gameObject.GetComponent<EditAirFan>();
+        EditAirFan piece = objDump.gameObject.GetComponent<EditAirFan>();
         int index = GetTagerIndex();
-        TagerData tagerData = new TagerData(index, tager, editLine);
-        editLine.EveneBtnSelect = delegate () { SelectTager(tagerData.TagerIndex); };
+        TagerData tagerData = new TagerData(index, tager, piece);
+        piece.EveneBtnSelect = delegate () { SelectTager(tagerData.TagerIndex); };
         tager.GetComponent<Button>().onClick.AddListener(delegate { SelectTager(tagerData.TagerIndex); });
         objDump.gameObject.FindComponent<Button>("DestroyLine").onClick.AddListener(delegate { DestroyLine(tagerData.TagerIndex); });
         objDump.gameObject.FindComponent<Button>("Copy").onClick.AddListener(delegate { CopyThisObject(tagerData.TagerIndex); });
         Lis_TagerData.Add(tagerData);
         SelectTager(tagerData.TagerIndex);
-        return editLine;
+        return piece;
     }
-    void OnClick15()
+    void OnClickRocket()
     {
-        Instantiate15();
+        InstantiateRocket();
     }
-    EditRocket Instantiate15()
+    EditRocket InstantiateRocket()
     {
         GameObject objDump = Common.InstantiateDump("UI/Prefab/Edit/Edit_Rocket", EditParent.gameObject);
         RectTransform tager = Instantiate(TagerModel, ObjContent.transform);
         tager.gameObject.SetActive(true);
-        EditRocket editLine = objDump.gameObject.GetComponent<EditRocket>();
+        EditRocket piece = objDump.gameObject.GetComponent<EditRocket>();
         int index = GetTagerIndex();
-        TagerData tagerData = new TagerData(index, tager, editLine);
-        editLine.EveneBtnSelect = delegate () { SelectTager(tagerData.TagerIndex); };
+        TagerData tagerData = new TagerData(index, tager, piece);
+        piece.EveneBtnSelect = delegate () { SelectTager(tagerData.TagerIndex); };
         tager.GetComponent<Button>().onClick.AddListener(delegate { SelectTager(tagerData.TagerIndex); });
         objDump.gameObject.FindComponent<Button>("DestroyLine").onClick.AddListener(delegate { DestroyLine(tagerData.TagerIndex); });
         objDump.gameObject.FindComponent<Button>("Copy").onClick.AddListener(delegate { CopyThisObject(tagerData.TagerIndex); });
         Lis_TagerData.Add(tagerData);
         SelectTager(tagerData.TagerIndex);
-        return editLine;
+        return piece;
     }
-    void OnClick16()
+    void OnClickConveyor()
     {
-        Instantiate16();
+        InstantiateConveyor();
     }
-    EditConveyor Instantiate16()
+    EditConveyor InstantiateConveyor()
     {
         GameObject objDump = Common.InstantiateDump("UI/Prefab/Edit/Edit_Conveyor", EditParent.gameObject);
         RectTransform tager = Instantiate(TagerModel, ObjContent.transform);
         tager.gameObject.SetActive(true);
-        EditConveyor editLine = objDump.gameObject.GetComponent<EditConveyor>();
+        EditConveyor piece = objDump.gameObject.GetComponent<EditConveyor>();
         int index = GetTagerIndex();
-        TagerData tagerData = new TagerData(index, tager, editLine);
-        editLine.EveneBtnSelect = delegate () { SelectTager(tagerData.TagerIndex); };
+        TagerData tagerData = new TagerData(index, tager, piece);
+        piece.EveneBtnSelect = delegate () { SelectTager(tagerData.TagerIndex); };
         tager.GetComponent<Button>().onClick.AddListener(delegate { SelectTager(tagerData.TagerIndex); });
         objDump.gameObject.FindComponent<Button>("DestroyLine").onClick.AddListener(delegate { DestroyLine(tagerData.TagerIndex); });
         objDump.gameObject.FindComponent<Button>("Copy").onClick.AddListener(delegate { CopyThisObject(tagerData.TagerIndex); });
         Lis_TagerData.Add(tagerData);
         SelectTager(tagerData.TagerIndex);
-        return editLine;
+        return piece;
     }
-    void OnClick17()
+    void OnClickMountPoint()
     {
-        Instantiate17();
+        InstantiateMountPoint();
     }
-    EditMountPoint Instantiate17()
+    EditMountPoint InstantiateMountPoint()
     {
         GameObject objDump = Common.InstantiateDump("UI/Prefab/Edit/Edit_MountPoint", EditParent.gameObject);
         RectTransform tager = Instantiate(TagerModel, ObjContent.transform);
         tager.gameObject.SetActive(true);
-        EditMountPoint editLine = objDump.gameObject.GetComponent<EditMountPoint>();
+        EditMountPoint piece = objDump.gameObject.GetComponent<EditMountPoint>();
         int index = GetTagerIndex();
-        TagerData tagerData = new TagerData(index, tager, editLine);
-        editLine.EveneBtnSelect = delegate () { SelectTager(tagerData.TagerIndex); };
+        TagerData tagerData = new TagerData(index, tager, piece);
+        piece.EveneBtnSelect = delegate () { SelectTager(tagerData.TagerIndex); };
         tager.GetComponent<Button>().onClick.AddListener(delegate { SelectTager(tagerData.TagerIndex); });
         objDump.gameObject.FindComponent<Button>("DestroyLine").onClick.AddListener(delegate { DestroyLine(tagerData.TagerIndex); });
         objDump.gameObject.FindComponent<Button>("Copy").onClick.AddListener(delegate { CopyThisObject(tagerData.TagerIndex); });
         Lis_TagerData.Add(tagerData);
         SelectTager(tagerData.TagerIndex);
-        return editLine;
+        return piece;
     }
-    void OnClick18()
+    void OnClickAntigravity()
     {
-        Instantiate18();
+        InstantiateAntigravity();
     }
-    EditAntigravity Instantiate18()
+    EditAntigravity InstantiateAntigravity()
     {
         GameObject objDump = Common.InstantiateDump("UI/Prefab/Edit/Edit_Antigravity", EditParent.gameObject);
         // SetAsFirstSibling moves the object to the front of EditParent's children. Unity UI draws
@@ -916,39 +914,39 @@ public class EditMapEditor : EffectWidget
         objDump.GetComponent<RectTransform>().SetAsFirstSibling();
         RectTransform tager = Instantiate(TagerModel, ObjContent.transform);
         tager.gameObject.SetActive(true);
-        EditAntigravity editLine = objDump.gameObject.GetComponent<EditAntigravity>();
+        EditAntigravity piece = objDump.gameObject.GetComponent<EditAntigravity>();
         int index = GetTagerIndex();
-        TagerData tagerData = new TagerData(index, tager, editLine);
-        editLine.EveneBtnSelect = delegate () { SelectTager(tagerData.TagerIndex); };
+        TagerData tagerData = new TagerData(index, tager, piece);
+        piece.EveneBtnSelect = delegate () { SelectTager(tagerData.TagerIndex); };
         tager.GetComponent<Button>().onClick.AddListener(delegate { SelectTager(tagerData.TagerIndex); });
         objDump.gameObject.FindComponent<Button>("DestroyLine").onClick.AddListener(delegate { DestroyLine(tagerData.TagerIndex); });
         objDump.gameObject.FindComponent<Button>("Copy").onClick.AddListener(delegate { CopyThisObject(tagerData.TagerIndex); });
         Lis_TagerData.Add(tagerData);
         SelectTager(tagerData.TagerIndex);
-        return editLine;
+        return piece;
     }
-    void OnClick19()
+    void OnClickRubber()
     {
-        Instantiate19();
+        InstantiateRubber();
     }
-    EditRubber Instantiate19()
+    EditRubber InstantiateRubber()
     {
         GameObject objDump = Common.InstantiateDump("UI/Prefab/Edit/Edit_Rubber", EditParent.gameObject);
         objDump.GetComponent<RectTransform>().SetAsFirstSibling();
         RectTransform tager = Instantiate(TagerModel, ObjContent.transform);
         tager.gameObject.SetActive(true);
-        EditRubber editLine = objDump.gameObject.GetComponent<EditRubber>();
+        EditRubber piece = objDump.gameObject.GetComponent<EditRubber>();
         int index = GetTagerIndex();
-        TagerData tagerData = new TagerData(index, tager, editLine);
-        editLine.EveneBtnSelect = delegate () { SelectTager(tagerData.TagerIndex); };
+        TagerData tagerData = new TagerData(index, tager, piece);
+        piece.EveneBtnSelect = delegate () { SelectTager(tagerData.TagerIndex); };
         tager.GetComponent<Button>().onClick.AddListener(delegate { SelectTager(tagerData.TagerIndex); });
         objDump.gameObject.FindComponent<Button>("DestroyLine").onClick.AddListener(delegate { DestroyLine(tagerData.TagerIndex); });
         objDump.gameObject.FindComponent<Button>("Copy").onClick.AddListener(delegate { CopyThisObject(tagerData.TagerIndex); });
         Lis_TagerData.Add(tagerData);
         SelectTager(tagerData.TagerIndex);
-        return editLine;
+        return piece;
     }
-    EditFallCoin Instantiate20()
+    EditFallCoin InstantiateFallCoin()
     {
         GameObject objDump = Common.InstantiateDump("UI/Prefab/Edit/Edit_FallCoin", EditParent.gameObject);
         objDump.GetComponent<RectTransform>().SetAsFirstSibling();
@@ -956,16 +954,16 @@ public class EditMapEditor : EffectWidget
         tager.gameObject.SetActive(true);
         // The component is added here at runtime, not read from the prefab. Unlike most other
         // pieces, no DestroyLine or Copy button is wired for it.
-        EditFallCoin editLine = objDump.gameObject.AddComponent<EditFallCoin>();
+        EditFallCoin piece = objDump.gameObject.AddComponent<EditFallCoin>();
         int index = GetTagerIndex();
-        TagerData tagerData = new TagerData(index, tager, editLine);
-        editLine.EveneBtnSelect = delegate () { SelectTager(tagerData.TagerIndex); };
+        TagerData tagerData = new TagerData(index, tager, piece);
+        piece.EveneBtnSelect = delegate () { SelectTager(tagerData.TagerIndex); };
         tager.GetComponent<Button>().onClick.AddListener(delegate { SelectTager(tagerData.TagerIndex); });
         Lis_TagerData.Add(tagerData);
         SelectTager(tagerData.TagerIndex);
-        return editLine;
+        return piece;
     }
-    EditPig Instantiate21()
+    EditPig InstantiatePig()
     {
         GameObject objDump = Common.InstantiateDump("UI/Prefab/Edit/Edit_Pig", EditParent.gameObject);
         objDump.GetComponent<RectTransform>().SetAsFirstSibling();
@@ -973,14 +971,14 @@ public class EditMapEditor : EffectWidget
         tager.gameObject.SetActive(true);
         // The component is added at runtime, as for the coin pile. No delete or copy button is
         // wired.
-        EditPig editLine = objDump.gameObject.AddComponent<EditPig>();
+        EditPig piece = objDump.gameObject.AddComponent<EditPig>();
         int index = GetTagerIndex();
-        TagerData tagerData = new TagerData(index, tager, editLine);
-        editLine.EveneBtnSelect = delegate () { SelectTager(tagerData.TagerIndex); };
+        TagerData tagerData = new TagerData(index, tager, piece);
+        piece.EveneBtnSelect = delegate () { SelectTager(tagerData.TagerIndex); };
         tager.GetComponent<Button>().onClick.AddListener(delegate { SelectTager(tagerData.TagerIndex); });
         Lis_TagerData.Add(tagerData);
         SelectTager(tagerData.TagerIndex);
-        return editLine;
+        return piece;
     }
     /// <summary>
     /// Builds a fixed block from the prefab at "UI/Prefab/Edit/" + name. Sname keeps the prefab
@@ -995,18 +993,18 @@ public class EditMapEditor : EffectWidget
         objDump.GetComponent<RectTransform>().SetAsFirstSibling();
         RectTransform tager = Instantiate(TagerModel, ObjContent.transform);
         tager.gameObject.SetActive(true);
-        EditFix editLine = objDump.gameObject.AddComponent<EditFix>();
+        EditFix piece = objDump.gameObject.AddComponent<EditFix>();
         // Must match the "name" the loader switches on, or a saved block will not be recreated.
-        editLine.Sname = name;
+        piece.Sname = name;
         int index = GetTagerIndex();
-        TagerData tagerData = new TagerData(index, tager, editLine);
-        editLine.EveneBtnSelect = delegate () { SelectTager(tagerData.TagerIndex); };
+        TagerData tagerData = new TagerData(index, tager, piece);
+        piece.EveneBtnSelect = delegate () { SelectTager(tagerData.TagerIndex); };
         tager.GetComponent<Button>().onClick.AddListener(delegate { SelectTager(tagerData.TagerIndex); });
         objDump.gameObject.FindComponent<Button>("DestroyLine").onClick.AddListener(delegate { DestroyLine(tagerData.TagerIndex); });
         objDump.gameObject.FindComponent<Button>("Copy").onClick.AddListener(delegate { CopyThisObject(tagerData.TagerIndex); });
         Lis_TagerData.Add(tagerData);
         SelectTager(tagerData.TagerIndex);
-        return editLine;
+        return piece;
     }
     /// <summary>
     /// Picks an index that no current entry uses. It scans 0 to Count-1 and keeps the last free
@@ -1039,15 +1037,15 @@ public class EditMapEditor : EffectWidget
 
     #region 处理物体选中
     /// <summary>
-    /// Turns the select mark on for the entry whose TagerIndex equals inex and off for every other
+    /// Turns the select mark on for the entry whose TagerIndex equals index and off for every other
     /// entry. The value -999 means "no selection" and clears them all. An index that matches
     /// nothing also clears them all, through the else branch.
     /// </summary>
-    public void SelectTager(int inex)
+    public void SelectTager(int index)
     {
         // -999 is the value OnClickNoSelect passes when the background is clicked. GetTagerIndex
         // never returns a negative number, so it can't collide with a real index.
-        if (inex == -999)
+        if (index == -999)
         {
             for (int i = 0; i < Lis_TagerData.Count; i++)
             {
@@ -1058,7 +1056,7 @@ public class EditMapEditor : EffectWidget
         {
             for (int i = 0; i < Lis_TagerData.Count; i++)
             {
-                SetEditShowHide(Lis_TagerData[i], Lis_TagerData[i].TagerIndex == inex);
+                SetEditShowHide(Lis_TagerData[i], Lis_TagerData[i].TagerIndex == index);
             }
         }
     }
@@ -1066,11 +1064,11 @@ public class EditMapEditor : EffectWidget
     /// <summary>
     /// 复制物体
     /// </summary>
-    public void CopyThisObject(int inex)
+    public void CopyThisObject(int index)
     {
         for (int i = 0; i < Lis_TagerData.Count; i++)
         {
-            if (Lis_TagerData[i].TagerIndex == inex)
+            if (Lis_TagerData[i].TagerIndex == index)
             {
                 string json = string.Empty;
                 switch (Lis_TagerData[i].eTagerType)
@@ -1108,11 +1106,11 @@ public class EditMapEditor : EffectWidget
     /// <summary>
     /// 删除画线
     /// </summary>
-    public void DestroyLine(int inex)
+    public void DestroyLine(int index)
     {
         for (int i = 0; i < Lis_TagerData.Count; i++)
         {
-            if (Lis_TagerData[i].TagerIndex == inex)
+            if (Lis_TagerData[i].TagerIndex == index)
             {
                 switch (Lis_TagerData[i].eTagerType)
                 {
@@ -1280,7 +1278,6 @@ public class EditMapEditor : EffectWidget
         {
             File.Delete(path);
         }
-        RectTransform canvas = GameObject.Find("Canvas").GetComponent<RectTransform>();
         Texture2D t2d = Common.Snapshoot(512, 512, 0, 0);
         File.WriteAllBytes(path, t2d.EncodeToPNG());
         return t2d;
@@ -1427,71 +1424,68 @@ public class EditMapEditor : EffectWidget
                     this.gameObject.FindComponent<RectTransform>("tager_guide").gameObject.SetActive(false);
                 }
                 break;
-            case "Edit_Fix01": EditFix eff01 = InstantiateFix("Edit_Fix01"); eff01.LoadJson(node); break;
-            case "Edit_Fix02": EditFix eff02 = InstantiateFix("Edit_Fix02"); eff02.LoadJson(node); break;
-            case "Edit_Fix03": EditFix eff03 = InstantiateFix("Edit_Fix03"); eff03.LoadJson(node); break;
-            case "Edit_Fix04": EditFix eff04 = InstantiateFix("Edit_Fix04"); eff04.LoadJson(node); break;
-            case "Edit_Fix05": EditFix eff05 = InstantiateFix("Edit_Fix05"); eff05.LoadJson(node); break;
-            case "Edit_Fix06": EditFix eff06 = InstantiateFix("Edit_Fix06"); eff06.LoadJson(node); break;
-            case "Edit_Fix07": EditFix eff07 = InstantiateFix("Edit_Fix07"); eff07.LoadJson(node); break;
-            case "Edit_Fix08": EditFix eff08 = InstantiateFix("Edit_Fix08"); eff08.LoadJson(node); break;
-            case "Edit_Fix09": EditFix eff09 = InstantiateFix("Edit_Fix09"); eff09.LoadJson(node); break;
-            case "Edit_Fix10": EditFix eff10 = InstantiateFix("Edit_Fix10"); eff10.LoadJson(node); break;
-            case "Edit_Fix11": EditFix eff11 = InstantiateFix("Edit_Fix11"); eff11.LoadJson(node); break;
-            case "Edit_Fix12": EditFix eff12 = InstantiateFix("Edit_Fix12"); eff12.LoadJson(node); break;
-            case "Edit_Fix13": EditFix eff13 = InstantiateFix("Edit_Fix13"); eff13.LoadJson(node); break;
-            case "Edit_Fix14": EditFix eff14 = InstantiateFix("Edit_Fix14"); eff14.LoadJson(node); break;
-            case "Edit_Fix15": EditFix eff15 = InstantiateFix("Edit_Fix15"); eff15.LoadJson(node); break;
-            case "Edit_Fix16": EditFix eff16 = InstantiateFix("Edit_Fix16"); eff16.LoadJson(node); break;
-            case "Edit_Fix17": EditFix eff17 = InstantiateFix("Edit_Fix17"); eff17.LoadJson(node); break;
-            case "Edit_Fix18": EditFix eff18 = InstantiateFix("Edit_Fix18"); eff18.LoadJson(node); break;
-            case "Edit_Fix19": EditFix eff19 = InstantiateFix("Edit_Fix19"); eff19.LoadJson(node); break;
-            case "Edit_Fix20": EditFix eff20 = InstantiateFix("Edit_Fix20"); eff20.LoadJson(node); break;
-            case "Edit_Fix21": EditFix eff21 = InstantiateFix("Edit_Fix21"); eff21.LoadJson(node); break;
-            case "Edit_Pig": EditPig eff23 = Instantiate21(); eff23.LoadJson(node); break;
-            case "Edit_FallCoin": EditFallCoin eff22 = Instantiate20(); eff22.LoadJson(node); break;
-            case "Edit_Rubber": EditRubber eff24 = Instantiate19(); eff24.LoadJson(node); break;
-            case "Edit_Antigravity": EditAntigravity eff25 = Instantiate18(); eff25.LoadJson(node); break;
-            case "Edit_MountPoint": EditMountPoint eff26 = Instantiate17(); eff26.LoadJson(node); break;
-            case "Edit_Conveyor": EditConveyor eff27 = Instantiate16(); eff27.LoadJson(node); break;
-            case "Edit_Rocket": EditRocket eff28 = Instantiate15(); eff28.LoadJson(node); break;
-            case "Edit_AirFan": EditAirFan eff29 = Instantiate14(); eff29.LoadJson(node); break;
-            case "Edit_Portal": EditPortal eff30 = Instantiate13(); eff30.LoadJson(node); break;
-            case "Edit_Prefab": EditPrefab eff31 = Instantiate10(); eff31.LoadJson(node); break;
-            case "Edit_TipsPen": EditTipsPen eff32 = Instantiate12(); eff32.LoadJson(node); break;
-            case "Edit_TipsText": EditTipsText eff33 = Instantiate11(); eff33.LoadJson(node); break;
-            case "Edit_TipsArc": EditTipsArc eff34 = Instantiate09(); eff34.LoadJson(node); break;
-            case "Edit_Tips": EditTips eff35 = Instantiate08(); eff35.LoadJson(node); break;
-            case "Edit_NoDraw": EditNoDraw eff36 = Instantiate07(); eff36.LoadJson(node); break;
-            case "Edit_Spine": EditSpine eff37 = InstantiateSpine(); eff37.LoadJson(node); break;
+            case "Edit_Fix01": InstantiateFix("Edit_Fix01").LoadJson(node); break;
+            case "Edit_Fix02": InstantiateFix("Edit_Fix02").LoadJson(node); break;
+            case "Edit_Fix03": InstantiateFix("Edit_Fix03").LoadJson(node); break;
+            case "Edit_Fix04": InstantiateFix("Edit_Fix04").LoadJson(node); break;
+            case "Edit_Fix05": InstantiateFix("Edit_Fix05").LoadJson(node); break;
+            case "Edit_Fix06": InstantiateFix("Edit_Fix06").LoadJson(node); break;
+            case "Edit_Fix07": InstantiateFix("Edit_Fix07").LoadJson(node); break;
+            case "Edit_Fix08": InstantiateFix("Edit_Fix08").LoadJson(node); break;
+            case "Edit_Fix09": InstantiateFix("Edit_Fix09").LoadJson(node); break;
+            case "Edit_Fix10": InstantiateFix("Edit_Fix10").LoadJson(node); break;
+            case "Edit_Fix11": InstantiateFix("Edit_Fix11").LoadJson(node); break;
+            case "Edit_Fix12": InstantiateFix("Edit_Fix12").LoadJson(node); break;
+            case "Edit_Fix13": InstantiateFix("Edit_Fix13").LoadJson(node); break;
+            case "Edit_Fix14": InstantiateFix("Edit_Fix14").LoadJson(node); break;
+            case "Edit_Fix15": InstantiateFix("Edit_Fix15").LoadJson(node); break;
+            case "Edit_Fix16": InstantiateFix("Edit_Fix16").LoadJson(node); break;
+            case "Edit_Fix17": InstantiateFix("Edit_Fix17").LoadJson(node); break;
+            case "Edit_Fix18": InstantiateFix("Edit_Fix18").LoadJson(node); break;
+            case "Edit_Fix19": InstantiateFix("Edit_Fix19").LoadJson(node); break;
+            case "Edit_Fix20": InstantiateFix("Edit_Fix20").LoadJson(node); break;
+            case "Edit_Fix21": InstantiateFix("Edit_Fix21").LoadJson(node); break;
+            case "Edit_Pig": InstantiatePig().LoadJson(node); break;
+            case "Edit_FallCoin": InstantiateFallCoin().LoadJson(node); break;
+            case "Edit_Rubber": InstantiateRubber().LoadJson(node); break;
+            case "Edit_Antigravity": InstantiateAntigravity().LoadJson(node); break;
+            case "Edit_MountPoint": InstantiateMountPoint().LoadJson(node); break;
+            case "Edit_Conveyor": InstantiateConveyor().LoadJson(node); break;
+            case "Edit_Rocket": InstantiateRocket().LoadJson(node); break;
+            case "Edit_AirFan": InstantiateAirFan().LoadJson(node); break;
+            case "Edit_Portal": InstantiatePortal().LoadJson(node); break;
+            case "Edit_Prefab": InstantiatePrefab().LoadJson(node); break;
+            case "Edit_TipsPen": InstantiateTipsPen().LoadJson(node); break;
+            case "Edit_TipsText": InstantiateTipsText().LoadJson(node); break;
+            case "Edit_TipsArc": InstantiateTipsArc().LoadJson(node); break;
+            case "Edit_Tips": InstantiateTips().LoadJson(node); break;
+            case "Edit_NoDraw": InstantiateNoDraw().LoadJson(node); break;
+            case "Edit_Spine": InstantiateSpine().LoadJson(node); break;
             // Not a piece. It restores the length field and slength, and adds no entry to
             // Lis_TagerData.
             case "Edit_Length": LengthLoadJson(node); break;
             case "Edit_Image":
-                EditImage eff38 = Instantiate06();
-                eff38.LoadJson(node);
+                InstantiateImage().LoadJson(node);
                 break;
             case "Edit_Line":
-                EditDrawLine eff39 = Instantiate01();
-                eff39.LoadJson(node);
+                InstantiateLine().LoadJson(node);
                 break;
             case "Edit_Trajectory":
-                EditTrajectory eff40 = Instantiate02();
-                eff40.LoadJson(node);
+                InstantiateTrajectory().LoadJson(node);
                 break;
             case "Edit_SolidObj":
                 // int.Parse throws on a missing or non-numeric "type". A number outside the three
-                // shapes leaves eff41 null, so nothing is created.
+                // shapes leaves solid null, so nothing is created.
                 EditSolidObj.ObjType type = (EditSolidObj.ObjType)int.Parse(node["type"].ToString());
-                EditSolidObj eff41 = null;
+                EditSolidObj solid = null;
                 switch (type)
                 {
-                    case EditSolidObj.ObjType.Circle: eff41 = Instantiate03(); break;
-                    case EditSolidObj.ObjType.Rectangle: eff41 = Instantiate04(); break;
-                    case EditSolidObj.ObjType.Triangle: eff41 = Instantiate05(); break;
+                    case EditSolidObj.ObjType.Circle: solid = InstantiateSolidCircle(); break;
+                    case EditSolidObj.ObjType.Rectangle: solid = InstantiateSolidRectangle(); break;
+                    case EditSolidObj.ObjType.Triangle: solid = InstantiateSolidTriangle(); break;
                 }
                 // Guards the type values that have no case above.
-                if (eff41 != null) { eff41.LoadJson(node); }
+                if (solid != null) { solid.LoadJson(node); }
                 break;
             default: break;
         }
