@@ -59,7 +59,7 @@ public class EditConveyor : MonoBehaviour
             panel.ED_Centered += OnClickCentered;
             panel.ED_Mirroring += OnClickMirroring;
             panel.ED_ChangeRectObj_01 += OnChangeAngles01;
-            panel.ED_ChangeRectObj_02 += OnChangeAngles02;
+            panel.ED_ChangeRectObj_02 += OnChangeFriction;
 
             panel.ChangeInput02(Friction);
         });
@@ -90,10 +90,9 @@ public class EditConveyor : MonoBehaviour
         Editor_Fixation.SetSizeStart(ObjIcon.anchoredPosition, ObjIcon.sizeDelta, angles);
     }
 
-    void OnChangeAngles02(float angles)
+    void OnChangeFriction(float friction)
     {
-        // The second panel input drives friction rather than an angle, despite the handler name.
-        Friction = angles;
+        Friction = friction;
         sRawImageMove.VerticalSpeed = 2 * Friction;
 
         sEditorLis.ChangeInput02(Friction);
@@ -131,7 +130,7 @@ public class EditConveyor : MonoBehaviour
         // match when the handles are reset.
         float friction = float.Parse(Json_LineData["friction"].ToString());
 
-        OnChangeAngles02(friction);
+        OnChangeFriction(friction);
 
         ObjIcon.sizeDelta = new Vector2(float.Parse(Size[0]), float.Parse(Size[1]));
         ObjIcon.anchoredPosition = new Vector2(float.Parse(Pos[0]), float.Parse(Pos[1]));

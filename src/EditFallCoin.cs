@@ -14,7 +14,7 @@ public class EditFallCoin : EditFix
         Sname = "Edit_FallCoin";
         mTagerType = EditMapEditor.TagerType.FallCoin;
         base.Awake();
-        sEditorLis.ED_ChangeRectObj_02 += OnChangeAngles02;
+        sEditorLis.ED_ChangeRectObj_02 += OnChangeCoinCount;
         sEditorLis.ChangeInput02(CoinCount);
     }
 
@@ -22,7 +22,7 @@ public class EditFallCoin : EditFix
     /// The second input carries the coin count; a fraction is cut off and the panel shows the
     /// whole number kept.
     /// </summary>
-    private void OnChangeAngles02(float count)
+    private void OnChangeCoinCount(float count)
     {
         CoinCount = (int)count;
         sEditorLis.ChangeInput02(CoinCount);

@@ -141,8 +141,6 @@ public class EditMapLis : MonoBehaviour {
     /// 将content移至 MapIndex 位置
     /// </summary>
     void ContentToMaxMap( int count  ) {
-        // sub is computed but the tween target only uses the item position.
-        float sub = mContent.rect.height - mScrollRect.GetComponent<RectTransform>().rect.height;
         float num = mListView.GetAnchoredPositionByDataIndex(count).y;
         // The item's y is negated to get the content offset that brings it into view.
         num = -num;

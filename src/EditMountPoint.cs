@@ -89,8 +89,8 @@ public class EditMountPoint : MonoBehaviour {
     /// Returns JSON members without braces, so the caller must wrap them into an object.
     /// </summary>
     public string ToJson() {
-        string path = "\"name\":\"Edit_MountPoint\",";
-        path += "\"pos\":\"" + ObjIcon.anchoredPosition.x + "|" + ObjIcon.anchoredPosition.y + "\"";
-        return path;
+        string json = "\"name\":\"Edit_MountPoint\",";
+        json += "\"pos\":\"" + ObjIcon.anchoredPosition.x + "|" + ObjIcon.anchoredPosition.y + "\"";
+        return json;
     }
 }

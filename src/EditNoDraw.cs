@@ -108,11 +108,11 @@ public class EditNoDraw : MonoBehaviour {
     /// parses with float.Parse in the same culture.
     /// </summary>
     public string ToJson() {
-        string path = "\"name\":\"Edit_NoDraw\",";
-        path += "\"size\":\""+ ObjIcon.sizeDelta.x +"|"+ ObjIcon.sizeDelta.y +"\",";
-        path += "\"pos\":\"" + ObjIcon.anchoredPosition.x + "|" + ObjIcon.anchoredPosition.y + "\",";
+        string json = "\"name\":\"Edit_NoDraw\",";
+        json += "\"size\":\""+ ObjIcon.sizeDelta.x +"|"+ ObjIcon.sizeDelta.y +"\",";
+        json += "\"pos\":\"" + ObjIcon.anchoredPosition.x + "|" + ObjIcon.anchoredPosition.y + "\",";
         // localEulerAngles gives z in the range 0 to 360, so a loaded -30 is saved back as 330.
-        path += "\"rotate\":\"" + ObjIcon.localEulerAngles.z + "\"";
-        return path;
+        json += "\"rotate\":\"" + ObjIcon.localEulerAngles.z + "\"";
+        return json;
     }
 }

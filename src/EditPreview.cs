@@ -96,7 +96,7 @@ public class EditPreview : EffectWidget
         uEditTips.gameObject.SetActive(!IsSave);
         // Pieces are built after the visibility toggles, so tips parented under uEditTips inherit
         // its state.
-        InitOject();
+        InitObject();
     }
     #endregion
 
@@ -104,7 +104,7 @@ public class EditPreview : EffectWidget
     /// <summary>
     /// 读取Json
     /// </summary>
-    private void InitOject()
+    private void InitObject()
     {
         // An empty json skips all loading; a malformed string or a missing "root" key makes
         // JsonMapper or the indexer throw.
@@ -289,13 +289,13 @@ public class EditPreview : EffectWidget
                         }, PanelManager.CloseType.None, 0.3f, Ease.InOutSine, null, 0);
                         break;
                     case "Edit_Antigravity":
-                        var old = PanelManager.Create<ObjectAntigravity>("UI/Prefab/Object/Object_Antigravity", uEditParent.gameObject, (ObjectAntigravity panel) =>
+                        var antigravity = PanelManager.Create<ObjectAntigravity>("UI/Prefab/Object/Object_Antigravity", uEditParent.gameObject, (ObjectAntigravity panel) =>
                         {
                             panel.Json_LineData = node;
                         }, PanelManager.CloseType.None, 0.3f, Ease.InOutSine, null, 0);
                         // Moved to the first sibling so the antigravity area renders behind every
                         // other piece under EditParent.
-                        old.GetComponent<RectTransform>().SetAsFirstSibling();//设置在第一个层级
+                        antigravity.GetComponent<RectTransform>().SetAsFirstSibling();//设置在第一个层级
                         break;
                     case "Edit_MountPoint":
                         PanelManager.Create<ObjectMountPoint>("UI/Prefab/Object/Object_MountPoint", uEditParent.gameObject, (ObjectMountPoint panel) =>

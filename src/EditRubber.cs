@@ -34,8 +34,8 @@ public class EditRubber : MonoBehaviour
     Vector2 StartClickPos;
 
     public string TextureName = "Rubber_mid";
-    Vector2 PosValue0 = new Vector2(200, 0);
-    Vector2 PosValue3 = new Vector2(-200, 0);
+    Vector2 LineStart = new Vector2(200, 0);
+    Vector2 LineEnd = new Vector2(-200, 0);
 
 
     /// <summary>
@@ -194,21 +194,21 @@ public class EditRubber : MonoBehaviour
         F_Left.anchoredPosition = new Vector2(F_Left.anchoredPosition.x, 0);
         F_Right.anchoredPosition = new Vector2(F_Right.anchoredPosition.x, 0);
 
-        PosValue0 = new Vector2(F_Left.anchoredPosition.x, 0);
-        PosValue3 = new Vector2(F_Right.anchoredPosition.x, 0);
+        LineStart = new Vector2(F_Left.anchoredPosition.x, 0);
+        LineEnd = new Vector2(F_Right.anchoredPosition.x, 0);
 
-        sLineRenderer.SetPosition(0, PosValue0);
-        sLineRenderer.SetPosition(1, PosValue3);
+        sLineRenderer.SetPosition(0, LineStart);
+        sLineRenderer.SetPosition(1, LineEnd);
         start_pos.rectTransform.anchoredPosition = sLineRenderer.GetPosition(0);
         end_pos.rectTransform.anchoredPosition = sLineRenderer.GetPosition(sLineRenderer.positionCount - 1);
 
-        Sp_Select.rectTransform.anchoredPosition = (PosValue3 + PosValue0) * 0.5f;
+        Sp_Select.rectTransform.anchoredPosition = (LineEnd + LineStart) * 0.5f;
         // The select image is turned to the band's direction, which stays 0 or 180 degrees because
         // both ends lie on y = 0.
-        Sp_Select.rectTransform.localEulerAngles = new Vector3(0, 0, WJUtils.CalcIncludedAngle(new Vector2(1, 0), (PosValue3 - PosValue0).normalized));
+        Sp_Select.rectTransform.localEulerAngles = new Vector3(0, 0, WJUtils.CalcIncludedAngle(new Vector2(1, 0), (LineEnd - LineStart).normalized));
         // The hit area spans the band's length and is 40 units tall; handles 400 apart give a 400
         // x 40 rectangle.
-        Sp_Select.rectTransform.sizeDelta = new Vector2(Vector2.Distance(PosValue3, PosValue0), 40);
+        Sp_Select.rectTransform.sizeDelta = new Vector2(Vector2.Distance(LineEnd, LineStart), 40);
 
         float distanceOffset = Vector3.Distance(sLineRenderer.GetPosition(0), sLineRenderer.GetPosition(1));
         // The texture tiles once per line width; a length of 400 with a width multiplier of 20

@@ -185,8 +185,7 @@ public class EditSolidObj : MonoBehaviour
         {
             case ObjType.Circle:
                 sImageDrawBase = ObjIcon.gameObject.AddComponent<CircleImageDraw>();
-                CircleCollider2D circle = ObjIcon.gameObject.AddComponent<CircleCollider2D>();
-                cCollider = circle;
+                cCollider = ObjIcon.gameObject.AddComponent<CircleCollider2D>();
                 // Circles are locked to equal width and height; the other shapes can be sized
                 // freely.
                 Editor_Fixation.IsEqual = true;
@@ -208,8 +207,7 @@ public class EditSolidObj : MonoBehaviour
             case ObjType.Rectangle:
                 Editor_Fixation.IsEqual = false;
                 sImageDrawBase = ObjIcon.gameObject.AddComponent<ImageDrawBase>();
-                BoxCollider2D box = ObjIcon.gameObject.AddComponent<BoxCollider2D>();
-                cCollider = box;
+                cCollider = ObjIcon.gameObject.AddComponent<BoxCollider2D>();
                 break;
 
         }
@@ -245,7 +243,7 @@ public class EditSolidObj : MonoBehaviour
             if (MoveLine == null)
             {
                 GameObject line = Common.InstantiateDump("UI/Prefab/Edit/Edit_Tips", gameObject);
-                MoveLine = line.gameObject.GetComponent<EditTips>();
+                MoveLine = line.GetComponent<EditTips>();
                 MoveLine.isTestLine = true;
                 MoveLine.LoadLineJson(mLis_Position);
                 MoveLine.Editor.gameObject.SetActive(false);
@@ -425,16 +423,16 @@ public class EditSolidObj : MonoBehaviour
     {
         string Json_MetaData = "\"name\":\"Edit_SolidObj\",";
 
-        Json_MetaData += "\"texture\":\"" + (TextureName) + "\",";
-        Json_MetaData += "\"functiontype\":" + ((int)(eAttributeType)) + ",";
-        Json_MetaData += "\"type\":" + ((int)eObjType) + ",";
+        Json_MetaData += "\"texture\":\"" + TextureName + "\",";
+        Json_MetaData += "\"functiontype\":" + (int)eAttributeType + ",";
+        Json_MetaData += "\"type\":" + (int)eObjType + ",";
         //编辑器未写功能 只保存数据
         Json_MetaData += "\"rigidbody\":" + (IsOpenRigidbody ? 1 : 0) + ",";
         Json_MetaData += "\"loop\":" + (IsLoop ? 1 : 0) + ",";
-        Json_MetaData += "\"rot_directio\":" + (fRotate_Directio) + ",";
+        Json_MetaData += "\"rot_directio\":" + fRotate_Directio + ",";
         // Unquoted JSON numbers take a '.' whatever the culture.
-        Json_MetaData += "\"rot_time\":" + (fRotate_Time.ToString(CultureInfo.InvariantCulture)) + ",";
-        Json_MetaData += "\"move_speed\":" + (fMove_Speed.ToString(CultureInfo.InvariantCulture)) + ",";
+        Json_MetaData += "\"rot_time\":" + fRotate_Time.ToString(CultureInfo.InvariantCulture) + ",";
+        Json_MetaData += "\"move_speed\":" + fMove_Speed.ToString(CultureInfo.InvariantCulture) + ",";
         string mLinePoints = string.Empty;
         if (MoveLine != null)
         {

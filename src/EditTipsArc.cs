@@ -125,16 +125,15 @@ public class EditTipsArc : MonoBehaviour
 
     public void LoadJson(JsonData Json_LineData)
     {
-        // This local shadows the field of the same name.
-        string TextureName = Json_LineData["texture"].ToString();
+        string texture = Json_LineData["texture"].ToString();
         string[] linepos = Json_LineData["linepos"].ToString().Split('|');
         string[] size = Json_LineData["size"].ToString().Split('|');
         // A missing key, or text float.Parse cannot read, throws here and nothing below runs.
         float rotate = float.Parse(Json_LineData["rotate"].ToString());
 
-        this.TextureName = TextureName;
+        TextureName = texture;
         // The texture comes first, so the saved size below replaces the sprite's native size.
-        ClickNewTexture(TextureName);
+        ClickNewTexture(texture);
         ObjIcon.rectTransform.localEulerAngles = new Vector3(0f, 0f, rotate);
         ObjIcon.rectTransform.sizeDelta = new Vector2(float.Parse(size[0]), float.Parse(size[1]));
         ObjIcon.rectTransform.anchoredPosition = new Vector2(float.Parse(linepos[0]), float.Parse(linepos[1]));
@@ -148,12 +147,12 @@ public class EditTipsArc : MonoBehaviour
         // Returns only comma-separated members without braces; the caller must wrap them into a
         // JSON object. Numbers are written as quoted strings joined by '|', the format LoadJson
         // splits.
-        string GetJson = "\"name\":\"Edit_TipsArc\",";
-        GetJson += "\"texture\":\"" + ObjIcon.sprite.name + "\"," ;
-        GetJson += "\"linepos\":\"" + ObjIcon.rectTransform.anchoredPosition.x + "|" + ObjIcon.rectTransform.anchoredPosition.y + "\",";
-        GetJson += "\"size\":\"" + ObjIcon.rectTransform.sizeDelta.x + "|" + ObjIcon.rectTransform.sizeDelta.y + "\",";
+        string json = "\"name\":\"Edit_TipsArc\",";
+        json += "\"texture\":\"" + ObjIcon.sprite.name + "\"," ;
+        json += "\"linepos\":\"" + ObjIcon.rectTransform.anchoredPosition.x + "|" + ObjIcon.rectTransform.anchoredPosition.y + "\",";
+        json += "\"size\":\"" + ObjIcon.rectTransform.sizeDelta.x + "|" + ObjIcon.rectTransform.sizeDelta.y + "\",";
         // localEulerAngles.z is read back in 0–360, so a saved -30 reloads as 330.
-        GetJson += "\"rotate\":\"" + ObjIcon.rectTransform.localEulerAngles.z + "\"";
-        return GetJson;
+        json += "\"rotate\":\"" + ObjIcon.rectTransform.localEulerAngles.z + "\"";
+        return json;
     }
 }

@@ -54,7 +54,7 @@ public class EditTipsPen : MonoBehaviour
         });
 
         Input_PrefabName = WJUtils.FindComponent<InputField>(this.gameObject, "PrefabName");
-        Input_PrefabName.onEndEdit.AddListener(ChangeTexture);
+        Input_PrefabName.onEndEdit.AddListener(ChangePrefab);
         Editor_Prefab = WJUtils.FindComponent<RectTransform>(this.gameObject, "Editor_Prefab");
         TrackContent = WJUtils.FindComponent<RectTransform>(this.gameObject, "TrackContent");
         TrackModel = WJUtils.FindComponent<RectTransform>(this.gameObject, "TrackModel");
@@ -81,7 +81,7 @@ public class EditTipsPen : MonoBehaviour
         RectTransform t = Instantiate(TrackModel, mListView.transform);
         t.gameObject.SetActive(true);
 
-        EditListItem item = EditListItem.Create(temp, t, SelectMap, EditListItem.ItemType.Pen);
+        EditListItem item = EditListItem.Create(temp, t, SelectPen, EditListItem.ItemType.Pen);
         item.name = modelIndex + string.Empty;
         // Dictionary.Add throws if the view asks for the same modelIndex twice.
         mDic_PenItem.Add(modelIndex, item);
@@ -97,12 +97,12 @@ public class EditTipsPen : MonoBehaviour
         }
     }
 
-    private void SelectMap(PenTemplate temp)
+    private void SelectPen(PenTemplate temp)
     {
-        ChangeTexture(temp.PrefabName);
+        ChangePrefab(temp.PrefabName);
     }
 
-    void ChangeTexture (string texture_name)
+    void ChangePrefab (string prefab_name)
     {
         // Only one pen prefab exists at a time; the old one is removed before loading the new one.
         if (ScenePrefab != null)
@@ -112,14 +112,14 @@ public class EditTipsPen : MonoBehaviour
 
         try
         {
-            Input_PrefabName.text = texture_name;
+            Input_PrefabName.text = prefab_name;
             // The name is stored before loading, so a failed load still saves this name in ToJson.
-            ScenePrefabName = texture_name;
+            ScenePrefabName = prefab_name;
 
-            ScenePrefab = Common.InstantiateDump("UI/Prefab/TipsPen/" + texture_name, this.gameObject);
+            ScenePrefab = Common.InstantiateDump("UI/Prefab/TipsPen/" + prefab_name, this.gameObject);
             Animator animator = ScenePrefab.GetComponent<Animator>();
             // The animator state must have the same name as the prefab.
-            animator.Play(texture_name);
+            animator.Play(prefab_name);
             Image image = WJUtils.FindComponent<Image>(ScenePrefab.gameObject, "sp_pen");
             image.raycastTarget = true;
             image.gameObject.AddComponent<GraphicRaycaster>();
@@ -156,15 +156,15 @@ public class EditTipsPen : MonoBehaviour
     // ---- 其他
     public void LoadJson(JsonData Json_LineData)
     {
-        string spritename = Json_LineData["prefab_name"].ToString();
-        ChangeTexture(spritename);
+        string prefab_name = Json_LineData["prefab_name"].ToString();
+        ChangePrefab(prefab_name);
     }
 
     public string ToJson()
     {
-        string GetJson = "\"name\":\"Edit_TipsPen\",";
+        string json = "\"name\":\"Edit_TipsPen\",";
         // Only the prefab name is saved; the pen keeps no position of its own.
-        GetJson += "\"prefab_name\":\"" + ScenePrefabName + "\"" ;
-        return GetJson;
+        json += "\"prefab_name\":\"" + ScenePrefabName + "\"" ;
+        return json;
     }
 }

@@ -14,7 +14,7 @@ public class EditTipsText : MonoBehaviour
     private RectTransform TrackModel;
 
     private ListScrollRect mListView;
-    private Dictionary<int, EditListItem> mDic_SpineItem = new Dictionary<int, EditListItem>();
+    private Dictionary<int, EditListItem> mDic_TextItem = new Dictionary<int, EditListItem>();
 
     private List<EditStringTemplate> lis_EditStringTemplate = new List<EditStringTemplate>();
     private string MapSpritePath = "Assets/Game/Resources/UI/Prefab/TipsText/";
@@ -56,7 +56,7 @@ public class EditTipsText : MonoBehaviour
     private void Awake()
     {
         Input_PrefabName = WJUtils.FindComponent<InputField>(this.gameObject, "PrefabName");
-        Input_PrefabName.onEndEdit.AddListener(ChangeTexture);
+        Input_PrefabName.onEndEdit.AddListener(ChangePrefab);
         selectmask                  = WJUtils.FindComponent<RectTransform>(this.gameObject, "selectmask");
         selectmask.gameObject.AddComponent<Button>().onClick.AddListener(BeginDraging);
         dragmask                    = WJUtils.FindComponent<RectTransform>(this.gameObject, "dragmask");
@@ -138,26 +138,26 @@ public class EditTipsText : MonoBehaviour
         RectTransform t = Instantiate(TrackModel, mListView.transform);
         t.gameObject.SetActive(true);
 
-        EditListItem item = EditListItem.Create(temp, t, SelectMap, EditListItem.ItemType.Text);
+        EditListItem item = EditListItem.Create(temp, t, SelectText, EditListItem.ItemType.Text);
         item.name = modelIndex + string.Empty;
-        mDic_SpineItem.Add(modelIndex, item);
+        mDic_TextItem.Add(modelIndex, item);
         return item.transform;
     }
 
     private void UpdateItemInfo(int modelIndex, int dataIndex)
     {
-        if (mDic_SpineItem.ContainsKey(modelIndex) && lis_EditStringTemplate.Count > dataIndex)
+        if (mDic_TextItem.ContainsKey(modelIndex) && lis_EditStringTemplate.Count > dataIndex)
         {
-            mDic_SpineItem[modelIndex].SetEditStringTemplate = lis_EditStringTemplate[dataIndex];
+            mDic_TextItem[modelIndex].SetEditStringTemplate = lis_EditStringTemplate[dataIndex];
         }
     }
 
-    private void SelectMap(EditStringTemplate temp)
+    private void SelectText(EditStringTemplate temp)
     {
-        ChangeTexture(temp.PrefabName);
+        ChangePrefab(temp.PrefabName);
     }
 
-    void ChangeTexture(string texture_name)
+    void ChangePrefab(string prefab_name)
     {
         if (ScenePrefab != null)
         {
@@ -166,14 +166,13 @@ public class EditTipsText : MonoBehaviour
 
         try
         {
-            Input_PrefabName.text = texture_name;
-            ScenePrefabName = texture_name;
+            Input_PrefabName.text = prefab_name;
+            ScenePrefabName = prefab_name;
 
-            ScenePrefab = Common.InstantiateDump("UI/Prefab/TipsText/" + texture_name, this.gameObject);
-            string[] spritename = texture_name.Split('_');
+            ScenePrefab = Common.InstantiateDump("UI/Prefab/TipsText/" + prefab_name, this.gameObject);
             // The template must give the child name of the Text; if no template matches, temp is
             // null and the catch logs the error.
-            EditStringTemplate temp = EditStringTemplate.Lis().Find(t => t.PrefabName == texture_name);
+            EditStringTemplate temp = EditStringTemplate.Lis().Find(t => t.PrefabName == prefab_name);
             txt = WJUtils.FindComponent<Text>(ScenePrefab.gameObject, temp.StringTempKey);
             // Raycasts are off on the text so clicks reach the masks instead.
             txt.raycastTarget = false;
@@ -228,7 +227,7 @@ public class EditTipsText : MonoBehaviour
 
     public void LoadJson(JsonData Json_LineData)
     {
-        string spritename = Json_LineData["prefab_name"].ToString();
+        string prefab_name = Json_LineData["prefab_name"].ToString();
 
         // "pos" is optional so older data without it still loads at the mask's current position.
         if (((IDictionary)Json_LineData).Contains("pos"))
@@ -236,21 +235,21 @@ public class EditTipsText : MonoBehaviour
             string[] pos = TryGetData(Json_LineData, "pos", string.Empty).Split('|');
             if (pos.Length >= 2)
             {
-                // dragmask must be set before ChangeTexture, which copies its position to the new
+                // dragmask must be set before ChangePrefab, which copies its position to the new
                 // text.
                 dragmask.anchoredPosition = new Vector2(float.Parse(pos[0]), float.Parse(pos[1]));
             }
         }
         // A missing "prefab_name" throws above, before this call.
-        ChangeTexture(spritename);
+        ChangePrefab(prefab_name);
     }
 
     public string ToJson()
     {
-        string GetJson = "\"name\":\"Edit_TipsText\",";
+        string json = "\"name\":\"Edit_TipsText\",";
         // dragmask holds the text's position, and the hint's place before a prefab is chosen.
-        GetJson += "\"pos\":\"" + dragmask.anchoredPosition.x + "|" + dragmask.anchoredPosition.y + "\",";
-        GetJson += "\"prefab_name\":\"" + ScenePrefabName + "\"";
-        return GetJson;
+        json += "\"pos\":\"" + dragmask.anchoredPosition.x + "|" + dragmask.anchoredPosition.y + "\",";
+        json += "\"prefab_name\":\"" + ScenePrefabName + "\"";
+        return json;
     }
 }
