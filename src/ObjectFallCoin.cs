@@ -83,14 +83,14 @@ public class ObjectFallCoin : EffectWidget
     {
         Common.PlaySoundEffect("SFX:rocker");
 
-        Transform rockerT = transform.Find("ObjIcon/rocker");
+        Transform rocker = transform.Find("ObjIcon/rocker");
         Transform rockerend = transform.Find("ObjIcon/rockerend");
 
-        rockerT.transform.DORotate(rockerend.rotation.eulerAngles, 1)
+        rocker.DORotate(rockerend.rotation.eulerAngles, 1)
             .onComplete = StartEffectFinish;
 
         // The one-second delay matches the rocker tween, so the slide starts when dispensing does.
-        coins.transform.DOLocalMoveY(coinsend.localPosition.y, coinMoveTime).SetDelay(1);
+        coins.DOLocalMoveY(coinsend.localPosition.y, coinMoveTime).SetDelay(1);
     }
 
     void StartCreateCoin()

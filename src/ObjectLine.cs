@@ -121,7 +121,7 @@ public class ObjectLine : EffectWidget
         if (objtype == EditDrawLine.LineType.Line || objtype == EditDrawLine.LineType.CircleLine)//线
         {
             // The returned list is not stored in mLis_LineRect.
-            var list = LineTool.TrajectoryCreateCollider(uLineRenderer, uLineRenderer.transform, uLineRenderer.startWidth, 1, isloop);
+            LineTool.TrajectoryCreateCollider(uLineRenderer, uLineRenderer.transform, uLineRenderer.startWidth, 1, isloop);
         }
         else
         {

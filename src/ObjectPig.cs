@@ -6,7 +6,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using LitJson;
 using Spine;
-using AnimationState = Spine.AnimationState;
 
 /// <summary>
 /// Piggy bank that counts coins, plays idle and fidget animations, and locks into a win or loss
@@ -142,11 +141,9 @@ class ObjectPig : EffectWidget
             }
             else
             {
-                AnimationState state = animation.AnimationState;
-
                 // A one-shot animation returns to idle when it completes, unless a locked state
                 // blocks it.
-                state.SetAnimation(0, NowAni, false).Complete += delegate (TrackEntry entry1)
+                animation.AnimationState.SetAnimation(0, NowAni, false).Complete += delegate (TrackEntry entry1)
                 {
                     ChangeAni(ani_idle);
                 };

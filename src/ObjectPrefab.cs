@@ -23,9 +23,9 @@ public class ObjectPrefab : EffectWidget
         {
             // The prefab path is built from prefab_name; any exception here, including a parse
             // error in pos or rot, is only logged.
-            GameObject Object = Common.InstantiateDump("UI/Prefab/ScenePrefab/P_" + prefab_name, gameObject);
-            Object.transform.localPosition = new Vector2(float.Parse(strPos[0]), float.Parse(strPos[1]));
-            Object.transform.localEulerAngles = new Vector3(0, 0, float.Parse(strRot));
+            GameObject prefab = Common.InstantiateDump("UI/Prefab/ScenePrefab/P_" + prefab_name, gameObject);
+            prefab.transform.localPosition = new Vector2(float.Parse(strPos[0]), float.Parse(strPos[1]));
+            prefab.transform.localEulerAngles = new Vector3(0, 0, float.Parse(strRot));
         }
         catch (Exception e)
         {

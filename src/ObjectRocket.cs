@@ -12,7 +12,7 @@ public class ObjectRocket : EffectWidget
     protected override void SuperOnAwake()
     {
         base.SuperOnAwake();
-        RocketMoveModel = WJUtils.FindComponent<RocketMove>(base.gameObject, "ObjRocket");
+        RocketMoveModel = WJUtils.FindComponent<RocketMove>(gameObject, "ObjRocket");
     }
     protected override void SuperOnStart()
     {

@@ -25,7 +25,7 @@ public class ObjectSolid : EffectWidget
     float fMove_Speed;
     bool IsLoop;
 
-    EditSolidObj.ObjType E_LineType;
+    EditSolidObj.ObjType E_ObjType;
     EditSolidObj.AttributeType E_AttributeType;
 
     float mRotate;
@@ -78,7 +78,7 @@ public class ObjectSolid : EffectWidget
         string[] sPosint = Json_LineData["pos"].ToString().Split('|');
         mRotate = float.Parse(Json_LineData["rotate"].ToString());
         E_AttributeType = (EditSolidObj.AttributeType)int.Parse(Json_LineData["functiontype"].ToString());
-        E_LineType = (EditSolidObj.ObjType)int.Parse(Json_LineData["type"].ToString());
+        E_ObjType = (EditSolidObj.ObjType)int.Parse(Json_LineData["type"].ToString());
         IsLoop = int.Parse(Json_LineData["loop"].ToString()) == 1;
 
         fRotate_Directio = int.Parse(Json_LineData["rot_directio"].ToString());
@@ -101,10 +101,10 @@ public class ObjectSolid : EffectWidget
 
         ObjIcon.localScale = mSize;
         ObjIcon.anchoredPosition = mPosint;
-        // The collider must exist before LineAttribute, because the FixedRotation, Pitfall and
+        // The collider must exist before ShapeAttribute, because the FixedRotation, Pitfall and
         // Spring cases use cCollider.
-        LineCollider(E_LineType, sTextureName);
-        LineAttribute(E_AttributeType);
+        ShapeCollider(E_ObjType, sTextureName);
+        ShapeAttribute(E_AttributeType);
 
         ObjIcon.localEulerAngles = new Vector3(0, 0, mRotate);
         if (sRawImageMove == null)
@@ -120,14 +120,13 @@ public class ObjectSolid : EffectWidget
     /// An ObjType other than these three leaves sImageDrawBase null, and the assignment after the
     /// switch then throws.
     /// </summary>
-    private void LineCollider(EditSolidObj.ObjType type, string textureName)
+    private void ShapeCollider(EditSolidObj.ObjType type, string textureName)
     {
         switch (type)
         {
             case EditSolidObj.ObjType.Circle:
                 sImageDrawBase = ObjIcon.gameObject.AddComponent<CircleImageDraw>();
-                CircleCollider2D point = ObjIcon.gameObject.AddComponent<CircleCollider2D>();
-                cCollider = point;
+                cCollider = ObjIcon.gameObject.AddComponent<CircleCollider2D>();
                 break;
             case EditSolidObj.ObjType.Triangle:
                 sImageDrawBase = ObjIcon.gameObject.AddComponent<TriangleImgaeDraw>();
@@ -139,15 +138,14 @@ public class ObjectSolid : EffectWidget
                 break;
             case EditSolidObj.ObjType.Rectangle:
                 sImageDrawBase = ObjIcon.gameObject.AddComponent<ImageDrawBase>();
-                BoxCollider2D boxCollider2D = ObjIcon.gameObject.AddComponent<BoxCollider2D>();
-                cCollider = boxCollider2D;
+                cCollider = ObjIcon.gameObject.AddComponent<BoxCollider2D>();
                 break;
         }
 
         sImageDrawBase.TextureName = textureName;
     }
 
-    private void LineAttribute(EditSolidObj.AttributeType type)
+    private void ShapeAttribute(EditSolidObj.AttributeType type)
     {
         switch (type)
         {
@@ -181,8 +179,7 @@ public class ObjectSolid : EffectWidget
                 sDiePitfall.mColliderType = ColliderMessage.ColliderType.DiePitfall;
                 break;
             case EditSolidObj.AttributeType.Spring:
-                PhysicsMaterial2D sSpring = Resources.Load<PhysicsMaterial2D>("PhysicsMaterial2D/Spring");
-                cCollider.sharedMaterial = sSpring;
+                cCollider.sharedMaterial = Resources.Load<PhysicsMaterial2D>("PhysicsMaterial2D/Spring");
                 break;
             case EditSolidObj.AttributeType.UnableDraw:
                 break;
@@ -252,10 +249,10 @@ public class ObjectSolid : EffectWidget
         uLineRenderer.SetPosition(0, a);
         uLineRenderer.SetPosition(1, b);
         //设置纹理
-        float sPosCount = Vector3.Distance(a, b);
+        float length = Vector3.Distance(a, b);
         // The texture is tiled once per line width, so a segment of length 80 at width 8 repeats
         // the texture 10 times.
-        uLineRenderer.material.mainTextureScale = new Vector2(sPosCount / uLineRenderer.widthMultiplier, 1);
+        uLineRenderer.material.mainTextureScale = new Vector2(length / uLineRenderer.widthMultiplier, 1);
     }
 
     private void FixedUpdate()

@@ -69,8 +69,8 @@ public class ObjectSpine : EffectWidget
         UGUIAnimationEvent sEvent = obj.GetComponent<UGUIAnimationEvent>();
         // The effect fires at DizzinessTime as a fraction of the clip, and the end notice fires at
         // 1, the end of the clip.
-        sEvent.AddAnimatorEvent("animation2", "PlayVictoryEffect", new ED_Void(PlayVictoryEffect), mSpineTemplate.DizzinessTime, UGUIAnimationEvent.TimeAdd.Percent);
-        sEvent.AddAnimatorEvent("animation2", "SpineTweenOver", new ED_Void(SpineTweenOver), 1, UGUIAnimationEvent.TimeAdd.Percent);
+        sEvent.AddAnimatorEvent("animation2", "PlayVictoryEffect", PlayVictoryEffect, mSpineTemplate.DizzinessTime, UGUIAnimationEvent.TimeAdd.Percent);
+        sEvent.AddAnimatorEvent("animation2", "SpineTweenOver", SpineTweenOver, 1, UGUIAnimationEvent.TimeAdd.Percent);
     }
 
     //游戏胜利
@@ -93,7 +93,7 @@ public class ObjectSpine : EffectWidget
     //根据模板播放完成时的特效
     void PlayVictoryEffect()
     {
-        if (mSpineTemplate.EffectType == true)       //直接序列帧
+        if (mSpineTemplate.EffectType)       //直接序列帧
         {
             GameObject mTarget = WJUtils.FindGameObjectByNameInAllChildren(gameObject, "effect");
             GameObject lis_effect = Common.InstantiateDump(mSpineTemplate.EffectName, mTarget);

@@ -65,7 +65,7 @@ public class ObjectTips : EffectWidget       //真实线条
 
     void CreateImage(Vector2 mPosA, Vector2 mPosB)
     {
-        Image mImage = Instantiate(mSp_Line, transform) as Image;
+        Image mImage = Instantiate(mSp_Line, transform);
         mImage.gameObject.SetActive(true);
         float mDistance = Vector2.Distance(mPosA, mPosB);
         // The length comes from the distance between the two points, and the thickness from the

@@ -20,13 +20,13 @@ public class ObjectTipsPen : EffectWidget
 
     private void LoadJson(JsonData Json_LineData)
     {
-        string path = Json_LineData["prefab_name"].ToString();
+        string prefab_name = Json_LineData["prefab_name"].ToString();
         // Any failure, such as a missing prefab or animator, is logged and the hint is skipped.
         try
         {
-            GameObject obj = Common.InstantiateDump("UI/Prefab/TipsPen/" + path, gameObject);
+            GameObject obj = Common.InstantiateDump("UI/Prefab/TipsPen/" + prefab_name, gameObject);
             Animator animator = obj.GetComponent<Animator>();
-            animator.Play(path);
+            animator.Play(prefab_name);
         }
         catch (Exception)
         {

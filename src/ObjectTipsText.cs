@@ -21,14 +21,13 @@ public class ObjectTipsText : EffectWidget
     /// </summary>
     void LoadJson(JsonData Json_LineData)
     {
-        string sTextureName = Json_LineData["prefab_name"].ToString();
+        string prefab_name = Json_LineData["prefab_name"].ToString();
         // If no template matches, mEditStringTemplate is null. The exception this throws lands in
         // the catch below.
         try
         {
-            GameObject obj = Common.InstantiateDump("UI/Prefab/TipsText/" + sTextureName, gameObject);
-            string[] mForPath = sTextureName.Split('_');
-            EditStringTemplate mEditStringTemplate = EditStringTemplate.Lis().Find(t => t.PrefabName == sTextureName);
+            GameObject obj = Common.InstantiateDump("UI/Prefab/TipsText/" + prefab_name, gameObject);
+            EditStringTemplate mEditStringTemplate = EditStringTemplate.Lis().Find(t => t.PrefabName == prefab_name);
             RectTransform sRectTransform = WJUtils.FindComponent<RectTransform>(obj, mEditStringTemplate.StringTempKey);
             if (((IDictionary)Json_LineData).Contains("pos"))
             {

@@ -56,14 +56,14 @@ public class ObjectTrajectory : EffectWidget
         float mLineWidth = float.Parse(Json_LineData["linewidth"].ToString());
         string[] linepos = Json_LineData["linepos"].ToString().Split('|');
         string[] mStartData = Json_LineData["start"].ToString().Split('|');
-        string[] mStaff_aData = Json_LineData["beziera"].ToString().Split('|');
-        string[] mStaff_bData = Json_LineData["bezierb"].ToString().Split('|');
+        string[] mBezierAData = Json_LineData["beziera"].ToString().Split('|');
+        string[] mBezierBData = Json_LineData["bezierb"].ToString().Split('|');
         string[] mEndData = Json_LineData["end"].ToString().Split('|');
         Vector2 mStart = new Vector2(float.Parse(mStartData[0]), float.Parse(mStartData[1]));
-        Vector2 mStaff_a = new Vector2(float.Parse(mStaff_aData[0]), float.Parse(mStaff_aData[1]));
-        Vector2 mStaff_b = new Vector2(float.Parse(mStaff_bData[0]), float.Parse(mStaff_bData[1]));
+        Vector2 mBezierA = new Vector2(float.Parse(mBezierAData[0]), float.Parse(mBezierAData[1]));
+        Vector2 mBezierB = new Vector2(float.Parse(mBezierBData[0]), float.Parse(mBezierBData[1]));
         Vector2 mEnd = new Vector2(float.Parse(mEndData[0]), float.Parse(mEndData[1]));
-        Bezier bezier = new Bezier(mStart, mStaff_a, mStaff_b, mEnd);
+        Bezier bezier = new Bezier(mStart, mBezierA, mBezierB, mEnd);
 
         mLis_Position = new Vector3[100];
         mLis_Position2D = new Vector2[100];
