@@ -131,12 +131,12 @@ public class EditAirFan :MonoBehaviour {
 	/// </summary>
 	public void LoadJson(LitJson.JsonData Json_LineData)
 	{
-		string[] str_A = Json_LineData["area"].ToString().Split('|');
+		string[] str_Area = Json_LineData["area"].ToString().Split('|');
 		string[] str_Pos = Json_LineData["pos"].ToString().Split('|');
 
 		float float_angles = float.Parse(Json_LineData["rotate"].ToString());
 		
-		ObjArea.sizeDelta = new Vector2(float.Parse(str_A[0]),float.Parse(str_A[1]));
+		ObjArea.sizeDelta = new Vector2(float.Parse(str_Area[0]),float.Parse(str_Area[1]));
 		
 		ObjIcon.anchoredPosition = new Vector2(float.Parse(str_Pos[0]),float.Parse(str_Pos[1]));
 		ObjIcon.localEulerAngles = new Vector3(0, 0, float_angles);

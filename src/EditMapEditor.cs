@@ -359,7 +359,7 @@ public class EditMapEditor : EffectWidget
         this.gameObject.FindComponent<Button>("other_05").onClick.AddListener(delegate { OnClickAddObj(AddBtnType.other_05); });
         this.gameObject.FindComponent<Button>("other_06").onClick.AddListener(delegate { OnClickAddObj(AddBtnType.other_06); });
         this.gameObject.FindComponent<Button>("other_10").onClick.AddListener(delegate { OnClickAddObj(AddBtnType.other_10); });
-        this.gameObject.FindComponent<Button>("Btn_Preview").onClick.AddListener(CopyThis);
+        this.gameObject.FindComponent<Button>("Btn_Preview").onClick.AddListener(OnClickPreview);
         this.gameObject.FindComponent<Button>("Btn_Save").onClick.AddListener(OnClickSave);
         this.gameObject.FindComponent<Button>("Btn_close").onClick.AddListener(OnClickClose);
         this.gameObject.FindComponent<Button>("Btn_Adaptive").onClick.AddListener(OnClickAdaptive);
@@ -1219,15 +1219,15 @@ public class EditMapEditor : EffectWidget
     #endregion
 
     #region 预览
-    void CopyThis()
+    void OnClickPreview()
     {
-        CopyThisTool(false);
+        OpenPreview(false);
     }
     /// <summary>
     /// Hides the editor and opens a preview panel with the current layout as JSON. isSave is passed
     /// to the panel. Whether Adaptive was visible is recorded so OnEndPreview can restore it.
     /// </summary>
-    void CopyThisTool(bool isSave)
+    void OpenPreview(bool isSave)
     {
         // The JSON is taken before the editor is hidden, so the preview shows the layout at the
         // moment of the click.
@@ -1249,7 +1249,7 @@ public class EditMapEditor : EffectWidget
     EditPreview sEditPreview;
     bool isOpenAdaptive;
     /// <summary>
-    /// Undoes CopyThisTool. It shows Adaptive again only if it was visible before, shows the editor
+    /// Undoes OpenPreview. It shows Adaptive again only if it was visible before, shows the editor
     /// and destroys the preview panel. It expects sEditPreview to have been set by
     /// PanelManager.Create.
     /// </summary>
@@ -1333,7 +1333,7 @@ public class EditMapEditor : EffectWidget
     /// </summary>
     void OnClickSave()
     {
-        CopyThisTool(true);
+        OpenPreview(true);
         // Invoke finds the method by name, so a rename of SaveSnapshoot breaks this call with no
         // compile error.
         Invoke("SaveSnapshoot", 0.5f);

@@ -10,8 +10,8 @@ public class EditScene : MonoBehaviour
     // Use this for initialization
     void Awake()
     {
-        GameObject lissp = Common.InstantiateDump("UI/Prefab/Edit/Edit_MapLis", GameObject.Find("Canvas"));
-        lissp.name = "Edit_MapLis";
+        GameObject mapLis = Common.InstantiateDump("UI/Prefab/Edit/Edit_MapLis", GameObject.Find("Canvas"));
+        mapLis.name = "Edit_MapLis";
         GameObject adaptive = Common.InstantiateDump("UI/Prefab/Edit/Adaptive", GameObject.Find("Canvas"));
         adaptive.name = "Adaptive";
         // Adaptive is created but left inactive until something else shows it.
