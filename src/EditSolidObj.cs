@@ -259,7 +259,8 @@ public class EditSolidObj : MonoBehaviour
             }
         }
 
-        WJUtils.FindComponent<RectTransform>(gameObject, "sp_gravity").gameObject.SetActive(false);
+        // The seesaw marker shows for the seesaw only.
+        WJUtils.FindComponent<RectTransform>(gameObject, "sp_gravity").gameObject.SetActive(eAttributeType == AttributeType.Seesaw);
         switch (eAttributeType)
         {
             case AttributeType.Component:
@@ -270,8 +271,6 @@ public class EditSolidObj : MonoBehaviour
                 break;
             case AttributeType.Seesaw:
                 newTexture = "seesaw";
-                // The seesaw marker, switched off above for every other behaviour.
-                WJUtils.FindComponent<RectTransform>(gameObject, "sp_gravity").gameObject.SetActive(true);
                 break;
             case AttributeType.FixedRotation:
                 newTexture = "rotate";

@@ -130,24 +130,20 @@ class ObjectPig : EffectWidget
 
         if (!IsLoop)
         {
-            // With EndAni set, the one-shot animation plays first and EndAni follows when it
-            // completes, so Lost shows the loss clip, then the loss loop.
-            if (EndAni != string.Empty)
+            // A one-shot animation returns to idle when it completes, unless a locked state
+            // blocks it. With EndAni set, EndAni follows instead, so Lost shows the loss clip,
+            // then the loss loop.
+            animation.AnimationState.SetAnimation(0, NowAni, false).Complete += delegate (TrackEntry entry1)
             {
-                animation.AnimationState.SetAnimation(0, NowAni, false).Complete += delegate (TrackEntry entry1)
+                if (EndAni != string.Empty)
                 {
                     ChangeAni(EndAni, EndAniIsLoop);
-                };
-            }
-            else
-            {
-                // A one-shot animation returns to idle when it completes, unless a locked state
-                // blocks it.
-                animation.AnimationState.SetAnimation(0, NowAni, false).Complete += delegate (TrackEntry entry1)
+                }
+                else
                 {
                     ChangeAni(ani_idle);
-                };
-            }
+                }
+            };
         }
         else
         {
